@@ -1,0 +1,173 @@
+namespace ConvertPS2PDF
+{
+    using System;
+    using System.IO;
+    using System.Diagnostics;
+    using System.Runtime.InteropServices;
+    using System.Collections;
+    using Microsoft.Win32;
+
+	/// <summary>
+	/// Converts one PostScript file to PDF through the Ghostscript DLL whose path is read from the
+	/// registry; the PDF is written next to the input.
+	/// </summary>
+	public class ps2pdf
+	{
+		private string[] gsargv;
+		private ArrayList paramslist;
+
+		[DllImport("gsdll32.dll", CharSet=CharSet.Ansi)]
+		public static extern int gsapi_new_instance(ref IntPtr pInstance);
+
+		[DllImport("gsdll32.dll", CharSet=CharSet.Ansi)]
+		public static extern int gsapi_delete_instance(IntPtr pInstance);
+
+		[DllImport("gsdll32.dll", CharSet=CharSet.Ansi)]
+		public static extern int gsapi_exit(IntPtr pInstance);
+
+	     [DllImport("gsdll32.dll", CharSet=CharSet.Ansi)]
+		public static extern int gsapi_init_with_args(IntPtr pInstance, int argc, [In,Out] string[] argv);
+
+		[DllImport("kernel32.dll")]
+		private static extern IntPtr LoadLibrary(string lpFilename);
+
+	    private string m_psFile = string.Empty;
+	    private string m_pdfFile = string.Empty;
+
+		public ps2pdf()
+		{
+		}
+
+	    /// <summary>
+	    /// Returns false if the input file, the Ghostscript registry entry or its DLL is missing.
+	    /// The input .ps file is deleted once conversion has been attempted, whatever the result.
+	    /// </summary>
+	    public bool LocalConvert(string psFile)
+	    {
+            Trace.WriteLine("ps2pdf LocalConvert");
+
+	        string dllFile = psFile;
+	        FileInfo cmdfi = new FileInfo(dllFile);
+	        if (!cmdfi.Exists) {
+                string strMsg = string.Format("Can't find file: {0}", dllFile);
+                Trace.WriteLine(strMsg);
+                return false;
+	        }
+
+	       string subKeyName = @"SOFTWARE\GPL Ghostscript\";
+
+	       clsRegistry registry = new clsRegistry();
+            
+            string[] subVersion = registry.GetSubKeyNames(Registry.LocalMachine, subKeyName);
+            
+            string msg;
+            if (subVersion.Length == 0)
+            {
+                msg = string.Format("strValue.Length == 0");
+                Trace.WriteLine(msg);
+                return false;
+            }
+	        
+            // Takes the last subkey name as returned by the registry, so with several Ghostscript
+            // versions installed the choice follows enumeration order.
+            string lastversion = subVersion[subVersion.Length-1];
+
+            subKeyName += lastversion;
+            string strValue = registry.GetStringValue(Registry.LocalMachine, subKeyName, "GS_DLL");
+	        
+
+	        cmdfi = new FileInfo(strValue);
+	        if (!cmdfi.Exists) {
+                string strMsg = string.Format("Can't find file: {0}", strValue);
+                Trace.WriteLine(strMsg);
+                return false;
+	        }
+
+            // Loading the DLL by its full registry path first means the later gsdll32.dll imports
+            // resolve to this already-loaded module rather than being searched for by name.
+            IntPtr hwndLib = LoadLibrary(strValue);
+
+            if (hwndLib == IntPtr.Zero)
+            {
+                msg = string.Format("LoadLibrary {0} Failed !!!",strValue);
+                Trace.WriteLine(msg);
+                return false;
+            }
+
+	        m_pdfFile = m_psFile = dllFile;
+            
+            // Turns a name ending in "ps" into one ending in "pdf" by dropping the final character
+            // and appending "df", e.g. "C:\out\123.ps" becomes "C:\out\123.pdf". This assumes the
+            // input ends in "ps".
+            m_pdfFile = m_pdfFile.Remove(m_pdfFile.Length - 1, 1);
+            m_pdfFile += "df";
+
+	        paramslist = new ArrayList();
+	        // The first entry plays the part of argv[0] and is not read as an option by
+	        // Ghostscript.
+	        paramslist.Add("ps2pdf");
+	        paramslist.Add("-dCompatibilityLevel=1.4");
+	        paramslist.Add("-dNOPAUSE");
+	        paramslist.Add("-dBATCH");
+	        paramslist.Add("-dSAFER");
+	        paramslist.Add("-dASCII85EncodePages=true");
+	        paramslist.Add("-sDEVICE=pdfwrite");
+	        paramslist.Add("-sOutputFile=" + m_pdfFile);
+	        // "-c .setpdfwrite" runs before "-f" switches input back to the file, so the setting
+	        // applies before the PostScript is read.
+	        paramslist.Add("-c");
+	        paramslist.Add(".setpdfwrite");
+	        paramslist.Add("-f");
+	        paramslist.Add(m_psFile);
+
+	        gsargv = new string[paramslist.Count];
+
+	        for (int i = 0; i < paramslist.Count; i++ )
+	        {
+	            gsargv[i] = (string)paramslist[i];
+	        }
+
+	        bool success = LocalConvert2PDF();
+            cmdfi = new FileInfo(dllFile);
+	        cmdfi.Delete();
+	        return success;
+	    }
+
+	    /// <summary>
+	    /// Returns false only if an exception is thrown. A negative result from
+	    /// gsapi_init_with_args is traced but still counts as success.
+	    /// </summary>
+	    private bool LocalConvert2PDF()
+	    {
+            Trace.WriteLine("GhostScript Convert");
+
+	        int exitcode;
+	        IntPtr pPass = IntPtr.Zero;
+
+	        try
+	        {
+	            exitcode = gsapi_new_instance(ref pPass);
+	            if (exitcode < 0){
+	                Exception ex = new Exception("gsapi_new_instance");
+	                throw ex;
+	            }
+
+	            exitcode = gsapi_init_with_args(pPass, gsargv.Length, gsargv);
+	            
+	            if (exitcode < 0)
+	                Trace.WriteLine("gsapi_init_with_args - ERROR");
+
+	            // gsapi_exit must come before gsapi_delete_instance; both are skipped if creating
+	            // the instance failed.
+	            gsapi_exit(pPass);
+	            gsapi_delete_instance(pPass);
+	        }
+	        catch (Exception ex)
+	        {
+	            Trace.WriteLine("Convert2PDF " + ex.Message);
+	            return false;
+	        }
+	        return true;
+	    }
+	}
+}
