@@ -51,7 +51,7 @@ namespace com.quateza.offlineclient.MultiLingualism
             try
             {
                 LanguageMappingKey key = new LanguageMappingKey();
-                key.setValues(formname, ELanguageMappingType.Languagestring, label);
+                key.setValues(formname, ELanguageMappingType.Message, label);
                 return langSelector.getTextEntry(key, lang);
             }
             catch
@@ -70,7 +70,7 @@ namespace com.quateza.offlineclient.MultiLingualism
         /// Gaps are filled in order: the Nth "[$?$]" in the stored text takes replacements[N].
         /// Example: "Copied [$?$] of [$?$]" with {"3"} gives "Copied 3 of [$?$]" and logs an error.
         /// </summary>
-        public static string GetString(string formname, string label, string[] replacements)
+        public static string GetString(string formname, string label, params string[] replacements)
         {
             string tmpLabel = GetString(formname, label);
             // A failed lookup is recognised by comparing against the same fallback text, so a
@@ -115,7 +115,7 @@ namespace com.quateza.offlineclient.MultiLingualism
             return builder.ToString();
         }
 
-        public static string GetString(System.Type type, string label, string[] replacements)
+        public static string GetString(System.Type type, string label, params string[] replacements)
         {
             return GetString(type.Name, label, replacements);
         }
