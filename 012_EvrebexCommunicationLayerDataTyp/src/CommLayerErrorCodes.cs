@@ -54,5 +54,12 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		/// </summary>
 		Undefined = -1,
 		None = 0,
+		/// <summary>
+		/// Raised on the client side only, when a request cannot be sent or its reply read.
+		/// </summary>
+		ErrorDetectedWhileTryingConnectingToCommunicationLayerServerSide = 1,
+		ErrorDetectedWhileTryingConnectingToCommunicationLayerServerSide_Networkproblem = 2,
+		InvalidXmlDocument = 3,
+		ErrorInResponseDataXmlRootExpected = 4,
 	}
 }

@@ -98,10 +98,8 @@ namespace Evrebex.CommunicationLayer.DataTypes
 			if(elem!=null && elem.HasChildNodes)
 			{
 				CommLayerWrongPinEx ui = new CommLayerWrongPinEx();  
-				// This resolves to the inherited CommLayerWrongAccountEx.PerformXmlAnalyzation,
-				// which reads only the message and error code. PinTimeLockedTicks and
-				// WrongPinTrialsSinceLastValid are skipped, so after reading the lock time stays
-				// zero and the trial count stays 0.
+				// PerformXmlAnalyzation (the other part of this class) reads the lock time and the
+				// trial count and hands message and error code on to CommLayerWrongAccountEx.
 				for (XmlNode node = elem.FirstChild; node!=null; node = node.NextSibling)
 					PerformXmlAnalyzation(node, ui, version);
 				return ui;  

@@ -213,8 +213,8 @@ namespace Evrebex.CommunicationLayer.DataTypes
 				//cycles through every child node of userInformationAsXml and runs analyzation	
 				for (XmlNode node = userInformationAsXml.FirstChild; node != null; node = node.NextSibling)
 				{
-					// Element handling for MerchantInfoCl is delegated to PerformXmlAnalyzation,
-					// which this file does not define; each child is passed in document order.
+					// Element handling for MerchantInfoCl is delegated to PerformXmlAnalyzation
+					// in the other part of this class; each child is passed in document order.
 					PerformXmlAnalyzation(node, ui, version);					
 				}
      
