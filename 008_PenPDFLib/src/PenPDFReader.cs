@@ -54,8 +54,8 @@ namespace PenPDFLib
 				reader = new PdfReader(m_sPDFFile);
 				m_nPageCount = reader.NumberOfPages;
 				oAcroFields = reader.AcroFields;
-				arBlankSigFieldList = oAcroFields.GetBlankSignatureNames();
-				arSignedSigFieldList = oAcroFields.GetSignatureNames();
+				arBlankSigFieldList = new ArrayList((ICollection)oAcroFields.GetBlankSignatureNames());
+				arSignedSigFieldList = new ArrayList((ICollection)oAcroFields.GetSignatureNames());
 
 				GetSigFieldProperty();
 				GetInfo();
@@ -83,7 +83,7 @@ namespace PenPDFLib
 		/// </summary>
 		public void GetInfo()
 		{
-			Hashtable h = (Hashtable)reader.Info;
+			IDictionary h = (IDictionary)reader.Info;
 			if(h == null)
 			{
 				return;
@@ -124,8 +124,8 @@ namespace PenPDFLib
 		{
 			string strKey = string.Empty;
 			string strValue = string.Empty;
-			PdfDictionary merge = (PdfDictionary)it.merged[0];
-			int pagenum = (int)it.page[0];
+			PdfDictionary merge = (PdfDictionary)it.Merged[0];
+			int pagenum = (int)it.Page[0];
 			SigProperty SigProperty = new SigProperty();
 
 			strKey = "PAGENUMBER";
@@ -139,7 +139,7 @@ namespace PenPDFLib
 				SigProperty.Add(strKey,Boolean.FalseString);
 
 			string stFieldName = ((PdfString)merge.Get(PdfName.T)).ToUnicodeString();
-			ArrayList rectangle = ((PdfArray)merge.Get(PdfName.RECT)).ArrayList;
+			ArrayList rectangle = new ArrayList((ICollection)((PdfArray)merge.Get(PdfName.Rect)).ArrayList);
 			ArrayList ar = new ArrayList();
 			foreach(PdfObject num in rectangle)
 			{
@@ -171,7 +171,7 @@ namespace PenPDFLib
 			}
 			strKey = "RECT";
 			SigProperty.Add(strKey,rect);
-			System.Collections.IDictionaryEnumerator en = merge.GetEnumerator();
+			System.Collections.IDictionaryEnumerator en = ((IDictionary)System.Linq.Enumerable.ToDictionary(merge.Keys, k => k, k => merge.Get(k))).GetEnumerator();
 			PdfObject pdf = null;
 			PdfName key = null;
 			byte[] b = null;

@@ -1,0 +1,97 @@
+using System;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
+using iTextSharp.text;
+using iTextSharp.text.pdf;
+using Org.BouncyCastle.Asn1.X509;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Operators;
+using Org.BouncyCastle.Math;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.X509;
+using Pelleren;
+
+namespace Tests
+{
+    /// <summary>PDFs, certificates and pen data made by the tests.</summary>
+    internal static class TestPdf
+    {
+        /// <summary>A PDF with one page per size; texts[i] (x, y, text) are written on page i+1 in Helvetica 12.</summary>
+        public static string Make(Rectangle[] sizes, params object[][] texts)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+            Document doc = new Document(sizes[0]);
+            using (FileStream fs = new FileStream(file, FileMode.Create))
+            {
+                PdfWriter writer = PdfWriter.GetInstance(doc, fs);
+                doc.Open();
+                for (int i = 0; i < sizes.Length; i++)
+                {
+                    if (i > 0) { doc.SetPageSize(sizes[i]); doc.NewPage(); }
+                    PdfContentByte cb = writer.DirectContent;
+                    cb.Rectangle(0, 0, 1, 1);
+                    cb.Stroke();
+                    if (texts.Length > i && texts[i] != null)
+                    {
+                        cb.BeginText();
+                        cb.SetFontAndSize(BaseFont.CreateFont(BaseFont.HELVETICA, BaseFont.WINANSI, false), 12);
+                        cb.SetTextMatrix(Convert.ToSingle(texts[i][0]), Convert.ToSingle(texts[i][1]));
+                        cb.ShowText((string)texts[i][2]);
+                        cb.EndText();
+                    }
+                }
+                doc.Close();
+            }
+            return file;
+        }
+
+        public static string Make(int pages)
+        {
+            Rectangle[] sizes = new Rectangle[pages];
+            for (int i = 0; i < pages; i++) sizes[i] = PageSize.A4;
+            return Make(sizes);
+        }
+
+        public static AsymmetricCipherKeyPair NewKey()
+        {
+            RsaKeyPairGenerator gen = new RsaKeyPairGenerator();
+            gen.Init(new KeyGenerationParameters(new SecureRandom(), 2048));
+            return gen.GenerateKeyPair();
+        }
+
+        /// <summary>A certificate with its private key, signed by the issuer's key (itself when null).</summary>
+        public static X509Certificate2 MakeCert(string subject, string issuer, AsymmetricCipherKeyPair key, AsymmetricCipherKeyPair issuerKey)
+        {
+            X509V3CertificateGenerator gen = new X509V3CertificateGenerator();
+            gen.SetSerialNumber(BigInteger.ValueOf(DateTime.Now.Ticks));
+            gen.SetSubjectDN(new X509Name(subject));
+            gen.SetIssuerDN(new X509Name(issuer));
+            gen.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            gen.SetNotAfter(DateTime.UtcNow.AddYears(1));
+            gen.SetPublicKey(key.Public);
+            gen.AddExtension(X509Extensions.BasicConstraints, true, new BasicConstraints(issuerKey == null));
+            Org.BouncyCastle.X509.X509Certificate cert = gen.Generate(new Asn1SignatureFactory("SHA256WITHRSA", (issuerKey ?? key).Private));
+            Pkcs12Store store = new Pkcs12StoreBuilder().Build();
+            store.SetKeyEntry("key", new AsymmetricKeyEntry(key.Private), new[] { new X509CertificateEntry(cert) });
+            MemoryStream pfx = new MemoryStream();
+            store.Save(pfx, "test".ToCharArray(), new SecureRandom());
+            return new X509Certificate2(pfx.ToArray(), "test", X509KeyStorageFlags.Exportable);
+        }
+
+        public static X509Certificate2 MakeCert(string subject)
+        {
+            return MakeCert(subject, subject, NewKey(), null);
+        }
+
+        /// <summary>Pen data of two strokes, packed as the pad packs it.</summary>
+        public static string PenData()
+        {
+            Packet[] samples = {
+                new Packet(100, 100, 255, 1000), new Packet(200, 150, 255, 1010), new Packet(300, 100, 255, 1020), new Packet(300, 100, 0, 1030),
+                new Packet(150, 300, 255, 1100), new Packet(250, 300, 255, 1110), new Packet(250, 300, 0, 1120) };
+            return new BitBuffer().Pack(samples);
+        }
+    }
+}
