@@ -160,6 +160,5 @@ namespace Tests
             Assert.False(second.Contains("UID"));
             Assert.Equal(before, File.ReadAllBytes(file));
         }
-
     }
 }
