@@ -1,0 +1,150 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace com.quateza.offlineclient.CustomControls
+{
+    public enum TreeViewSelectionMode
+    {
+        SingleSelect,
+        MultiSelect,
+        /// <summary>Several nodes, all below the same top-level node.</summary>
+        MultiSelectSameRootBranch
+    }
+
+    /// <summary>
+    /// The selected nodes of a MultiSelectTreeView; adding and clearing change the selection at once.
+    /// </summary>
+    public class NodesCollection : IEnumerable
+    {
+        private readonly List<TreeNode> nodes = new List<TreeNode>();
+        private readonly MultiSelectTreeView owner;
+
+        internal NodesCollection(MultiSelectTreeView owner)
+        {
+            this.owner = owner;
+        }
+
+        public int Count
+        {
+            get { return nodes.Count; }
+        }
+
+        public TreeNode this[int index]
+        {
+            get { return nodes[index]; }
+        }
+
+        public void Add(TreeNode node)
+        {
+            if (nodes.Contains(node)) return;
+            nodes.Add(node);
+            owner.OnSelectionChanged(node);
+        }
+
+        internal void Remove(TreeNode node)
+        {
+            if (nodes.Remove(node))
+                owner.OnSelectionChanged(node);
+        }
+
+        public void Clear()
+        {
+            List<TreeNode> old = new List<TreeNode>(nodes);
+            nodes.Clear();
+            owner.OnSelectionChanged(old.ToArray());
+        }
+
+        public int IndexOf(TreeNode node)
+        {
+            return nodes.IndexOf(node);
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return new List<TreeNode>(nodes).GetEnumerator();
+        }
+    }
+
+    /// <summary>
+    /// A TreeView in which a click selects a node and Ctrl+click adds it to (or takes it from) the
+    /// selection, within the SelectionMode; selected nodes are painted in SelectionBackColor.
+    /// </summary>
+    public class MultiSelectTreeView : TreeView
+    {
+        private readonly NodesCollection selectedNodes;
+        private Color selectionBackColor = SystemColors.Highlight;
+
+        public event EventHandler SelectionsChanged;
+
+        public MultiSelectTreeView()
+        {
+            selectedNodes = new NodesCollection(this);
+            SelectionMode = TreeViewSelectionMode.MultiSelectSameRootBranch;
+        }
+
+        public NodesCollection SelectedNodes
+        {
+            get { return selectedNodes; }
+        }
+
+        public Color SelectionBackColor
+        {
+            get { return selectionBackColor; }
+            set { selectionBackColor = value; }
+        }
+
+        public TreeViewSelectionMode SelectionMode { get; set; }
+
+        private static TreeNode RootOf(TreeNode node)
+        {
+            while (node.Parent != null) node = node.Parent;
+            return node;
+        }
+
+        protected override void OnBeforeSelect(TreeViewCancelEventArgs e)
+        {
+            // The selection is this control's own; the TreeView's single selection stays unused.
+            e.Cancel = true;
+            base.OnBeforeSelect(e);
+        }
+
+        protected override void OnNodeMouseClick(TreeNodeMouseClickEventArgs e)
+        {
+            TreeNode node = e.Node;
+            bool more = (ModifierKeys & Keys.Control) == Keys.Control && SelectionMode != TreeViewSelectionMode.SingleSelect;
+            if (e.Button == MouseButtons.Right && selectedNodes.IndexOf(node) != -1)
+            {
+                // A context menu acts on the selection the node is part of.
+            }
+            else if (more && selectedNodes.IndexOf(node) != -1)
+            {
+                selectedNodes.Remove(node);
+            }
+            else if (more && (SelectionMode != TreeViewSelectionMode.MultiSelectSameRootBranch
+                || selectedNodes.Count == 0 || RootOf(selectedNodes[0]) == RootOf(node)))
+            {
+                selectedNodes.Add(node);
+            }
+            else
+            {
+                selectedNodes.Clear();
+                selectedNodes.Add(node);
+            }
+            base.OnNodeMouseClick(e);
+        }
+
+        internal void OnSelectionChanged(params TreeNode[] changed)
+        {
+            foreach (TreeNode node in changed)
+            {
+                bool selected = selectedNodes.IndexOf(node) != -1;
+                node.BackColor = selected ? selectionBackColor : Color.Empty;
+            }
+            if (SelectionsChanged != null)
+                SelectionsChanged(this, EventArgs.Empty);
+        }
+    }
+}
