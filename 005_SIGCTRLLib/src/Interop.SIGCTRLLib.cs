@@ -67,9 +67,6 @@ namespace SIGCTRLLib
 		void Click();
 	}
 
-	/// <summary>
-	/// DispIds 11 and 13 are not declared on this interface.
-	/// </summary>
 	[ComImport]
 	[TypeLibType(TypeLibTypeFlags.FDispatchable | TypeLibTypeFlags.FHidden)]
 	[DefaultMember("_Signature")]
@@ -77,6 +74,90 @@ namespace SIGCTRLLib
 	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
 	public interface _DSigctrl
 	{
+		[DispId(7)]
+		object Signature
+		{
+			[return: MarshalAs(UnmanagedType.Struct)] get;
+			[param: MarshalAs(UnmanagedType.Struct)] set;
+		}
+
+		[DispId(0)]
+		object _Signature
+		{
+			[return: MarshalAs(UnmanagedType.Struct)] get;
+			[param: MarshalAs(UnmanagedType.Struct)] set;
+		}
+
+		[DispId(1)]
+		int CompleteMsg
+		{
+			get;
+			set;
+		}
+
+		[DispId(2)]
+		uint backcolor
+		{
+			get;
+			set;
+		}
+
+		[DispId(3)]
+		bool Fullscreen
+		{
+			get;
+			set;
+		}
+
+		[DispId(4)]
+		int Timeout
+		{
+			get;
+			set;
+		}
+
+		[DispId(8)]
+		string SignatureString
+		{
+			[return: MarshalAs(UnmanagedType.BStr)] get;
+			[param: MarshalAs(UnmanagedType.BStr)] set;
+		}
+
+		[DispId(-515)]
+		int hWnd
+		{
+			get;
+			set;
+		}
+
+		[DispId(5)]
+		bool Transparent
+		{
+			get;
+			set;
+		}
+
+		[DispId(6)]
+		uint ForeColor
+		{
+			get;
+			set;
+		}
+
+		[DispId(11)]
+		int SignatureCompleteTimeout
+		{
+			get;
+			set;
+		}
+
+		[DispId(13)]
+		object ObjPellerenSignature
+		{
+			[return: MarshalAs(UnmanagedType.Struct)] get;
+			[param: MarshalAs(UnmanagedType.Struct)] set;
+		}
+
 		/// <summary>
 		/// PreserveSig means the int returned is passed through as is, and no COM exception is
 		/// raised.
@@ -129,6 +210,118 @@ namespace SIGCTRLLib
 	[ComImport]
 	public class SigctrlClass : _DSigctrl, Sigctrl, _DSigctrlEvents_Event
 	{
+		[DispId(7)]
+		public virtual extern object Signature
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			[return: MarshalAs(UnmanagedType.Struct)] get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			[param: MarshalAs(UnmanagedType.Struct)] set;
+		}
+
+		[DispId(0)]
+		public virtual extern object _Signature
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			[return: MarshalAs(UnmanagedType.Struct)] get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			[param: MarshalAs(UnmanagedType.Struct)] set;
+		}
+
+		[DispId(1)]
+		public virtual extern int CompleteMsg
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(2)]
+		public virtual extern uint backcolor
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(3)]
+		public virtual extern bool Fullscreen
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(4)]
+		public virtual extern int Timeout
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(8)]
+		public virtual extern string SignatureString
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			[return: MarshalAs(UnmanagedType.BStr)] get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			[param: MarshalAs(UnmanagedType.BStr)] set;
+		}
+
+		[DispId(-515)]
+		public virtual extern int hWnd
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(5)]
+		public virtual extern bool Transparent
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(6)]
+		public virtual extern uint ForeColor
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(11)]
+		public virtual extern int SignatureCompleteTimeout
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			set;
+		}
+
+		[DispId(13)]
+		public virtual extern object ObjPellerenSignature
+		{
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			[return: MarshalAs(UnmanagedType.Struct)] get;
+			[MethodImpl(MethodImplOptions.InternalCall)]
+			[param: MarshalAs(UnmanagedType.Struct)] set;
+		}
+
+		public virtual extern event _DSigctrlEvents_SignatureCompleteEventHandler SignatureComplete;
+
+		public virtual extern event _DSigctrlEvents_ClickEventHandler Click;
+
 		[DispId(9)]
 		[MethodImpl(MethodImplOptions.InternalCall | MethodImplOptions.PreserveSig)]
 		public virtual extern int CollectSignature();
@@ -156,6 +349,29 @@ namespace SIGCTRLLib
 		[DispId(-552)]
 		[MethodImpl(MethodImplOptions.InternalCall | MethodImplOptions.PreserveSig)]
 		public virtual extern void AboutBox();
+	}
+
+	/// <summary>
+	/// The coclass interface of the pad control.
+	/// </summary>
+	[ComImport]
+	[Guid("2447A8D8-2C78-11D3-BB6C-00500404CA04")]
+	[CoClass(typeof(SigctrlClass))]
+	public interface Sigctrl : _DSigctrl, _DSigctrlEvents_Event
+	{
+	}
+
+	/// <summary>
+	/// The control's events as .NET events, served by _DSigctrlEvents_EventProvider.
+	/// </summary>
+	[ComEventInterface(typeof(_DSigctrlEvents), typeof(_DSigctrlEvents_EventProvider))]
+	[TypeLibType(TypeLibTypeFlags.FHidden)]
+	[ComVisible(false)]
+	public interface _DSigctrlEvents_Event
+	{
+		event _DSigctrlEvents_SignatureCompleteEventHandler SignatureComplete;
+
+		event _DSigctrlEvents_ClickEventHandler Click;
 	}
 
 	[ComVisible(false)]
