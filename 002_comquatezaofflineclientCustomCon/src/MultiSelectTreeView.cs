@@ -76,6 +76,7 @@ namespace com.quateza.offlineclient.CustomControls
     {
         private readonly NodesCollection selectedNodes;
         private Color selectionBackColor = SystemColors.Highlight;
+        private bool selecting;
 
         public event EventHandler SelectionsChanged;
 
@@ -106,8 +107,9 @@ namespace com.quateza.offlineclient.CustomControls
 
         protected override void OnBeforeSelect(TreeViewCancelEventArgs e)
         {
-            // The selection is this control's own; the TreeView's single selection stays unused.
-            e.Cancel = true;
+            // The selection is this control's own; the TreeView's single selection only follows
+            // the node selected last.
+            e.Cancel = !selecting;
             base.OnBeforeSelect(e);
         }
 
@@ -142,6 +144,12 @@ namespace com.quateza.offlineclient.CustomControls
             {
                 bool selected = selectedNodes.IndexOf(node) != -1;
                 node.BackColor = selected ? selectionBackColor : Color.Empty;
+                if (selected)
+                {
+                    selecting = true;
+                    SelectedNode = node;
+                    selecting = false;
+                }
             }
             if (SelectionsChanged != null)
                 SelectionsChanged(this, EventArgs.Empty);

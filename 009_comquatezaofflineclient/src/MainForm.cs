@@ -170,7 +170,7 @@ namespace com.quateza.offlineclient
 
             // The last entry of the list is taken as the current update.
             AvailableUpdateCl currentUpdate = (AvailableUpdateCl)updateInfo.AvailableUpdates[updateInfo.AvailableUpdates.Count - 1];
-            if (currentUpdate.UpdateLevel != UpdateLevel.NONE)
+            if (currentUpdate.UpdateLevel != UpdateLevel.NoUpdateAvailable)
             {
                 // The notification is shown only when the setting is exactly 1.
                 if (Program.CONFIG.configValues.DisplayUpdateNotification == 1)
@@ -314,9 +314,9 @@ namespace com.quateza.offlineclient
             this.Text = CAPTION + " - " + filenameLabel;
             PenPDFLib.PenPDFReader reader = new PenPDFLib.PenPDFReader(FileName);
             PenPDFLib.SigCollection sigCollection = reader.SigFieldsCollection;
-            // Sig strings become fields only while the document has no signature fields. After one
-            // pass the fields exist, so they are not added again.
-            if (sigCollection.Count == 0)
+            // Sig strings become fields only with -build and while the document has no signature
+            // fields. After one pass the fields exist, so they are not added again.
+            if (sigStringsToSignatureObjects && sigCollection.Count == 0)
                 SigStringsToSignatureObjects();
 
             pdfControl.FileName = fileName;
@@ -730,13 +730,13 @@ namespace com.quateza.offlineclient
                 SignatureFieldsTreeView.IconState selRootState = tv.GetRootNodeState(selectedRoot);
                 // A signer with unsigned fields can be signed or deleted. A fully signed signer
                 // can only be deleted. A signer in any other state can only be cleared.
-                if (selRootState == SignatureFieldsTreeView.IconState.NEED_TO_SIGN || selRootState == SignatureFieldsTreeView.IconState.PARTIAL_SIGNED)
+                if (selRootState == SignatureFieldsTreeView.IconState.NotSiged || selRootState == SignatureFieldsTreeView.IconState.PartialSigned)
                 {
                     signatureTreeView.ClearMenuItem.Enabled = false;
                     btnRemove.Enabled = signatureTreeView.DeleteMenuItem.Enabled = m_designEnabled;
                     signatureTreeView.SignMenuItem.Enabled = true;
                 }
-                else if (selRootState == SignatureFieldsTreeView.IconState.FULLY_SIGNED)
+                else if (selRootState == SignatureFieldsTreeView.IconState.AllSigned)
                 {
                     signatureTreeView.SignMenuItem.Enabled = false;
                     signatureTreeView.ClearMenuItem.Enabled = false;
