@@ -127,6 +127,30 @@ namespace Tests
             return FindBy(dialog, c => c is ButtonBase && c.Text == text);
         }
 
+        /// <summary>
+        /// In the sign dialog: starts the pad, draws two strokes with the mouse and ends the
+        /// capture with Enter, as a person at the pad stand-in does.
+        /// </summary>
+        public static void DrawSignature(Form signForm)
+        {
+            Click(Find<Control>(signForm, "btnSign"));
+            Control pad = Find<Control>(signForm, "axSigCtrl");
+            Mouse(pad, "OnMouseDown", 20, 20);
+            Mouse(pad, "OnMouseMove", 60, 50);
+            Mouse(pad, "OnMouseMove", 100, 20);
+            Mouse(pad, "OnMouseUp", 100, 20);
+            Mouse(pad, "OnMouseDown", 30, 70);
+            Mouse(pad, "OnMouseMove", 120, 75);
+            Mouse(pad, "OnMouseUp", 120, 75);
+            Message message = new Message();
+            pad.GetType().GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pad, new object[] { message, Keys.Enter });
+        }
+
+        private static void Mouse(Control c, string what, int x, int y)
+        {
+            c.GetType().GetMethod(what, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
+        }
+
         /// <summary>Answers a file dialog with the given path.</summary>
         public static bool SaveAs(Form dialog, string path)
         {

@@ -1,0 +1,227 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+using System.Windows.Forms;
+using com.quateza.offlineclient;
+using com.quateza.offlineclient.CustomControls;
+using iTextSharp.text.pdf;
+using Org.BouncyCastle.Cms;
+using PenPDFLib;
+using Xunit;
+
+namespace Tests
+{
+    public class SigningTests
+    {
+        public SigningTests()
+        {
+            // The signature font comes from the Windows folder: the build's stand-in holds ARIAL.TTF.
+            Environment.SetEnvironmentVariable("windir", Path.GetFullPath(Path.Combine(TestUtil.BinDir, "../../../stubs/out/Windows")));
+        }
+
+        private static SigProperty Field(string name, string uid, float y)
+        {
+            SigProperty p = new SigProperty();
+            p.NAME = name;
+            if (uid != null) p["UID"] = uid;
+            p.PAGENUMBER = 1;
+            p.Add("RECT", new RectangleF(100, y, 150, 50));
+            return p;
+        }
+
+        private static string Pdf(params SigProperty[] fields)
+        {
+            string file = TestPdf.Make(1);
+            new PDFEditor(file).AddSigField(new ArrayList(fields));
+            return file;
+        }
+
+        private static SignatureFieldsTreeView Tree(MainForm form)
+        {
+            return ClientHarness.Part<SignatureFieldsTreeView>(form, "signatureTreeView");
+        }
+
+        private static bool IsSigned(string file, string field)
+        {
+            SigProperty p = (SigProperty)new PenPDFReader(file).SigFieldsCollection[field];
+            return p != null && (string)p["SIGNED"] == "True";
+        }
+
+        /// <summary>The content of the field's appearance and of the forms it draws.</summary>
+        private static string Appearance(string file, string field)
+        {
+            PdfReader reader = new PdfReader(file);
+            StringBuilder text = new StringBuilder();
+            Collect(reader, (PrStream)PdfReader.GetPdfObject(reader.AcroFields.GetFieldItem(field).GetMerged(0).GetAsDict(PdfName.Ap).Get(PdfName.N)), text);
+            reader.Close();
+            return text.ToString();
+        }
+
+        private static void Collect(PdfReader reader, PrStream stream, StringBuilder text)
+        {
+            text.Append(Encoding.ASCII.GetString(PdfReader.GetStreamBytes(stream)));
+            PdfDictionary resources = stream.GetAsDict(PdfName.Resources);
+            PdfDictionary forms = resources == null ? null : resources.GetAsDict(PdfName.Xobject);
+            if (forms == null) return;
+            foreach (PdfName name in forms.Keys)
+                Collect(reader, (PrStream)PdfReader.GetPdfObject(forms.Get(name)), text);
+        }
+
+        private static void DoubleClick(Control c, Point at)
+        {
+            typeof(Control).GetMethod("OnMouseDoubleClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 2, at.X, at.Y, 0) });
+        }
+
+        [Fact]
+        public void SignsAFieldWithThePad()
+        {
+            string file = Pdf(Field("F1", "Alice", 600));
+            MainForm form = ClientHarness.Start(file, false, null);
+            SignatureFieldsTreeView tree = Tree(form);
+            using (new ClientHarness.Answerer(f => { ClientHarness.DrawSignature(f); ClientHarness.Click(ClientHarness.Button(f, "OK")); return true; }))
+            {
+                tree.SelectedNodes.Add(tree.GetNodeBySignerName("Alice").Nodes[0]);
+                tree.SignMenuItem.PerformClick();
+                ClientHarness.WaitUntilIdle(form);
+            }
+            Assert.True(IsSigned(file, "F1"));
+            Assert.Contains(" l\n", Appearance(file, "F1"));
+
+            // The pen data is enveloped for the biometric storage certificate ([1] of the .p7b).
+            PdfReader reader = new PdfReader(file);
+            byte[] contents = reader.AcroFields.GetSignatureDictionary("F1").GetAsString(PdfName.Contents).GetOriginalBytes();
+            reader.Close();
+            CmsEnvelopedData env = new CmsEnvelopedData(Org.BouncyCastle.Asn1.Cms.ContentInfo.GetInstance(new Org.BouncyCastle.Asn1.Asn1InputStream(contents).ReadObject()));
+            X509Certificate2 storage = LoadStorageCertificate();
+            foreach (RecipientInformation r in env.GetRecipientInfos().GetRecipients())
+                Assert.True(r.RecipientID.Match(new Org.BouncyCastle.X509.X509Certificate(storage.RawData)));
+            form.Dispose();
+        }
+
+        private static X509Certificate2 LoadStorageCertificate()
+        {
+            string p7b = Path.GetFullPath(Path.Combine(TestUtil.BinDir, "../../../009_comquatezaofflineclient/Resources/biometric_storage.p7b"));
+            return com.quateza.offlineclient.Utils.Utils.ExtractCertsFromP7B(File.ReadAllBytes(p7b))[1];
+        }
+
+        [Fact]
+        public void SignsAllSelectedFieldsWithOneSignature()
+        {
+            string file = Pdf(Field("F1", "Alice", 600), Field("F2", "Alice", 400), Field("F3", "Bob", 200));
+            MainForm form = ClientHarness.Start(file, false, null);
+            SignatureFieldsTreeView tree = Tree(form);
+            int dialogs = 0;
+            using (new ClientHarness.Answerer(f => { dialogs++; ClientHarness.DrawSignature(f); ClientHarness.Click(ClientHarness.Button(f, "OK")); return true; }))
+            {
+                tree.SelectedNodes.Add(tree.GetNodeBySignerName("Alice"));
+                tree.SignMenuItem.PerformClick();
+                ClientHarness.WaitUntilIdle(form);
+            }
+            Assert.Equal(1, dialogs);
+            Assert.True(IsSigned(file, "F1"));
+            Assert.True(IsSigned(file, "F2"));
+            Assert.False(IsSigned(file, "F3"));
+            form.Dispose();
+        }
+
+        [Fact]
+        public void ReadOnlyFilesAreNotSigned()
+        {
+            string file = Pdf(Field("F1", "Alice", 600));
+            File.SetAttributes(file, FileAttributes.ReadOnly);
+            MainForm form = ClientHarness.Start(file, false, null);
+            Assert.Contains("[read-only]", form.Text);
+            SignatureFieldsTreeView tree = Tree(form);
+            using (ClientHarness.Answerer answers = new ClientHarness.Answerer(f => { f.DialogResult = DialogResult.OK; return true; }))
+            {
+                // Signing from the tree is switched off; a double-click on the field asks to sign it.
+                tree.SelectedNodes.Add(tree.GetNodeBySignerName("Alice").Nodes[0]);
+                Assert.False(tree.SignMenuItem.Enabled);
+                PDFPageControl page = ClientHarness.Part<PDFControl>(form, "pdfControl").GetPageControl(0);
+                Rectangle box = page.GetSigboxClientRectangle(page.XFactor, page.YFactor, (com.quateza.offlineclient.DataTypes.SigFieldDetails)tree.GetNodeBySignerName("Alice").Nodes[0].Tag);
+                DoubleClick(page, new Point(box.X + box.Width / 2, box.Y + box.Height / 2));
+                ClientHarness.Pump(300);
+                Assert.StartsWith(": The document cannot be signed.", Assert.Single(answers.Seen));
+            }
+            File.SetAttributes(file, FileAttributes.Normal);
+            Assert.False(IsSigned(file, "F1"));
+            form.Dispose();
+        }
+
+        [Fact]
+        public void SignNowPlacesAFieldThatADoubleClickSigns()
+        {
+            string file = Pdf(Field("F1", "Alice", 600));
+            MainForm form = ClientHarness.Start(file, false, null);
+            using (new ClientHarness.Answerer(f =>
+            {
+                ClientHarness.Find<TextBox>(f, "textBoxSigner").Text = "Walk-in";
+                ClientHarness.DrawSignature(f);
+                ClientHarness.Click(ClientHarness.Button(f, "OK"));
+                return true;
+            }))
+            {
+                ClientHarness.Click(ClientHarness.Part<Control>(form, "btnSignNow"));
+                RectTracker tracker = ClientHarness.Find<RectTracker>(ClientHarness.Part<PDFControl>(form, "pdfControl"), null);
+                // The tracker takes a double-click only where the pointer is.
+                Cursor.Position = tracker.PointToScreen(new Point(5, 5));
+                ClientHarness.Pump(100);
+                DoubleClick(tracker, new Point(5, 5));
+                ClientHarness.WaitUntilIdle(form);
+            }
+            PenPDFReader reader = new PenPDFReader(file);
+            Assert.Equal(2, reader.SignedSignatures.Count + reader.BlankSignatures.Count);
+            Assert.Single(reader.SignedSignatures);
+            SigProperty signed = (SigProperty)reader.SigFieldsCollection[(string)reader.SignedSignatures[0]];
+            Assert.Equal("Walk-in", signed["UID"]);
+            form.Dispose();
+        }
+
+        [Fact]
+        public void AuthenticationAsksTheVerificationServer()
+        {
+            int port;
+            System.Diagnostics.Process server = TestUtil.StartServer("PellerenServer", "PellerenServer.exe", out port);
+            string file = Pdf(Field("F1", null, 600));
+            MainForm form = ClientHarness.Start(file, false, c => c.biometricServerURL = "http://127.0.0.1:" + port + "/");
+            SignatureFieldsTreeView tree = Tree(form);
+            tree.SelectedNodes.Add(tree.Nodes[0].Nodes[0]);
+            List<string> results = new List<string>();
+            try
+            {
+                using (new ClientHarness.Answerer(f =>
+                {
+                    ClientHarness.Find<CheckBox>(f, "checkBoxAuthenitcate").Checked = true;
+                    ClientHarness.Find<TextBox>(f, "textBoxSigner").Text = results.Count == 0 ? "Alice" : "Bob";
+                    ClientHarness.DrawSignature(f);
+                    results.Add(ClientHarness.Find<Label>(f, "labelPellerenMessage").Text + " | OK " + ClientHarness.Button(f, "OK").Enabled);
+                    ClientHarness.Click(ClientHarness.Button(f, "Cancel"));
+                    return true;
+                }))
+                {
+                    tree.SignMenuItem.PerformClick();
+                    tree.SignMenuItem.PerformClick();
+                    server.Kill();
+                    server.WaitForExit();
+                    tree.SignMenuItem.PerformClick();
+                    ClientHarness.Pump(200);
+                }
+            }
+            finally
+            {
+                if (!server.HasExited) server.Kill();
+            }
+            Assert.Equal(new[] {
+                "The signature was verified. | OK True",
+                "This signer has no signature profile yet. Please enrol first. | OK False",
+                "The verification server is not available. | OK False" }, results.ToArray());
+            Assert.False(IsSigned(file, "F1"));
+            form.Dispose();
+        }
+    }
+}
