@@ -223,5 +223,116 @@ namespace Tests
             Assert.False(IsSigned(file, "F1"));
             form.Dispose();
         }
+
+        /// <summary>Picks the method in the sign dialog and, from its certificate list, the certificate.</summary>
+        private static void ChooseCertificate(Form f, string thumbprint)
+        {
+            ListView list = ClientHarness.Find<ListView>(f, "listView");
+            Assert.True(ClientHarness.WaitFor(() => list.Items.Count > 0));
+            foreach (ListViewItem item in list.Items)
+                item.Selected = ((X509Certificate2)item.Tag).Thumbprint == thumbprint;
+        }
+
+        private static void ChooseMethod(Form f, string method)
+        {
+            ComboBox methods = ClientHarness.Find<ComboBox>(f, "comboBoxMethod");
+            foreach (object item in methods.Items)
+                if (item.ToString() == method) methods.SelectedItem = item;
+        }
+
+        [Fact]
+        public void SignsWithACertificateAndWithTabletAndCertificate()
+        {
+            using (StoreCertificate cert = new StoreCertificate("CN=Alice Signer " + Guid.NewGuid().ToString("N").Substring(0, 6)))
+            {
+                string file = Pdf(Field("F1", "Alice", 600), Field("F2", "Alice", 400));
+                MainForm form = ClientHarness.Start(file, false, null);
+                SignatureFieldsTreeView tree = Tree(form);
+                using (new ClientHarness.Answerer(f =>
+                {
+                    if (tree.SelectedNodes[0].Name == "F1")
+                    {
+                        ChooseMethod(f, "Certificate");
+                    }
+                    else
+                    {
+                        ChooseMethod(f, "Tablet & Certificate");
+                        ClientHarness.DrawSignature(f);
+                        Assert.False(ClientHarness.Button(f, "OK").Enabled);
+                    }
+                    ChooseCertificate(f, cert.Certificate.Thumbprint);
+                    ClientHarness.Click(ClientHarness.Button(f, "OK"));
+                    return true;
+                }))
+                {
+                    foreach (string name in new[] { "F1", "F2" })
+                    {
+                        tree.SelectedNodes.Clear();
+                        tree.SelectedNodes.Add(tree.GetNodeBySignerName("Alice").Nodes[name]);
+                        tree.SignMenuItem.PerformClick();
+                        ClientHarness.WaitUntilIdle(form);
+                    }
+                }
+                PdfReader reader = new PdfReader(file);
+                foreach (string name in new[] { "F1", "F2" })
+                {
+                    PdfPkcs7 pkcs7 = reader.AcroFields.VerifySignature(name);
+                    Assert.True(pkcs7.Verify());
+                    Assert.Equal(cert.Certificate.Thumbprint, new X509Certificate2(pkcs7.SigningCertificate.GetEncoded()).Thumbprint);
+                }
+                Assert.Null(reader.AcroFields.GetSignatureDictionary("F1").Get(PDFSigner.PEN_DATA));
+                Assert.NotNull(reader.AcroFields.GetSignatureDictionary("F2").Get(PDFSigner.PEN_DATA));
+                reader.Close();
+                Assert.Contains(" l\n", Appearance(file, "F2"));
+                form.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// A certificate with its private key in the current user's store, as Mono keeps them
+        /// (the key in the key pair container named by the certificate's hash), and trusted by the
+        /// system's CA certificates, against which Mono checks validity.
+        /// </summary>
+        private sealed class StoreCertificate : IDisposable
+        {
+            public readonly X509Certificate2 Certificate;
+            private readonly string trusted;
+            private readonly Mono.Security.Cryptography.KeyPairPersistence key;
+
+            public StoreCertificate(string subject)
+            {
+                // Mono's store hands out only keys its TLS library accepts; a key made by Mono is one.
+                System.Security.Cryptography.RSACryptoServiceProvider rsa = new System.Security.Cryptography.RSACryptoServiceProvider(2048);
+                Org.BouncyCastle.Crypto.AsymmetricCipherKeyPair pair = Org.BouncyCastle.Security.DotNetUtilities.GetRsaKeyPair(rsa);
+                Certificate = new X509Certificate2(TestPdf.MakeCert(subject, subject, pair, null).RawData);
+                X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+                store.Open(OpenFlags.ReadWrite);
+                store.Add(Certificate);
+                store.Close();
+                System.Security.Cryptography.CspParameters container = new System.Security.Cryptography.CspParameters();
+                container.KeyContainerName = Mono.Security.Cryptography.CryptoConvert.ToHex(new Mono.Security.X509.X509Certificate(Certificate.RawData).Hash);
+                key = new Mono.Security.Cryptography.KeyPairPersistence(container, rsa.ToXmlString(true));
+                key.Save();
+                trusted = "/usr/local/share/ca-certificates/soc-test-" + Certificate.Thumbprint + ".crt";
+                File.WriteAllText(trusted, "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(Certificate.RawData, Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n");
+                UpdateTrust();
+            }
+
+            private static void UpdateTrust()
+            {
+                System.Diagnostics.Process.Start("update-ca-certificates").WaitForExit();
+            }
+
+            public void Dispose()
+            {
+                X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+                store.Open(OpenFlags.ReadWrite);
+                store.Remove(Certificate);
+                store.Close();
+                key.Remove();
+                File.Delete(trusted);
+                UpdateTrust();
+            }
+        }
     }
 }
