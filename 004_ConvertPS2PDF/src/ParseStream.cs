@@ -216,15 +216,15 @@ namespace ConvertPS2PDF
 
 				dict = pdfReader.GetPageN(1);
 				// can be used for debugging.
-				ICollection keys = dict.Keys;
+				System.Collections.Generic.ICollection<PdfName> keys = dict.Keys;
 				IEnumerator s = keys.GetEnumerator();
 				bool FoundSig = false;
 
 
-				resources = dict.GetAsDict(PdfName.RESOURCES);
+				resources = dict.GetAsDict(PdfName.Resources);
 				if( resources != null )
 				{
-					fonts = resources.GetAsDict(PdfName.FONT);
+					fonts = resources.GetAsDict(PdfName.Font);
 				}
 
 				if( fonts != null )
@@ -234,15 +234,15 @@ namespace ConvertPS2PDF
 					// but if it is missing - above work is wasted.
 					while(s.MoveNext())
 					{
-						DictionaryEntry de = (DictionaryEntry)s.Current;
+						System.Collections.Generic.KeyValuePair<PdfName, PdfObject> de = (System.Collections.Generic.KeyValuePair<PdfName, PdfObject>)s.Current;
 						string key = de.Key.ToString();
 						key = key.Replace("/","");
 			
 
 						resources = fonts.GetAsDict(new PdfName(key));
-						dict = resources.GetAsDict(PdfName.ENCODING);
-						differences = dict.GetAsArray(PdfName.DIFFERENCES);
-						al = differences.ArrayList;
+						dict = resources.GetAsDict(PdfName.Encoding);
+						differences = dict.GetAsArray(PdfName.Differences);
+						al = new ArrayList((ICollection)differences.ArrayList);
 						FoundSig = al.Contains(new PdfName("grave"));
 						FoundSig &= al.Contains(new PdfName("o"));
 						FoundSig &= al.Contains(new PdfName("r"));

@@ -94,7 +94,7 @@ namespace ConvertPS2PDF
                 return false;
             }
 
-	        m_pdfFile = m_psFile = dllFile;
+	        m_pdfFile = m_psFile = Path.GetFullPath(dllFile);
             
             // Turns a name ending in "ps" into one ending in "pdf" by dropping the final character
             // and appending "df", e.g. "C:\out\123.ps" becomes "C:\out\123.pdf". This assumes the
@@ -113,10 +113,6 @@ namespace ConvertPS2PDF
 	        paramslist.Add("-dASCII85EncodePages=true");
 	        paramslist.Add("-sDEVICE=pdfwrite");
 	        paramslist.Add("-sOutputFile=" + m_pdfFile);
-	        // "-c .setpdfwrite" runs before "-f" switches input back to the file, so the setting
-	        // applies before the PostScript is read.
-	        paramslist.Add("-c");
-	        paramslist.Add(".setpdfwrite");
 	        paramslist.Add("-f");
 	        paramslist.Add(m_psFile);
 
