@@ -25,6 +25,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ClientShowsTheUsageForMinusQuestionMark()
+        {
+            Process p = TestUtil.StartMono(Path.Combine(TestUtil.BinDir, "SignificantOfflineClient.exe"), "-?");
+            p.StandardInput.WriteLine();
+            p.StandardInput.Close();
+            Assert.True(p.WaitForExit(10000));
+            Assert.Contains("SignificantOfflineClient.exe: [-?] [PathToPDF] [-build]", p.StandardOutput.ReadToEnd());
+        }
+
+        [Fact]
         public void MessagesComeFromTheEnglishFileWithGapsFilled()
         {
             MultiLingualism.Init();

@@ -160,5 +160,19 @@ namespace Tests
             Assert.False(second.Contains("UID"));
             Assert.Equal(before, File.ReadAllBytes(file));
         }
+
+        [Fact]
+        public void CertManagerFindsACertificateBySubjectAndIssuer()
+        {
+            string carol = "Carol " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            // Self-signed, so the issuer is the subject: "Carol … Alpha" and "Carol … Beta" both match Carol.
+            using (TestPdf.StoreCertificate alpha = new TestPdf.StoreCertificate("CN=" + carol + " Alpha"))
+            using (TestPdf.StoreCertificate beta = new TestPdf.StoreCertificate("CN=" + carol + " Beta"))
+            {
+                Assert.Equal(beta.Certificate.Thumbprint, new CertManager().GetCertificate(carol, "Beta").Thumbprint);
+                Assert.Equal(alpha.Certificate.Thumbprint, new CertManager().GetCertificate(carol, "Alpha").Thumbprint);
+                Assert.Null(new CertManager().GetCertificate("Nobody " + carol, ""));
+            }
+        }
     }
 }

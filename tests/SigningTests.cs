@@ -243,7 +243,7 @@ namespace Tests
         [Fact]
         public void SignsWithACertificateAndWithTabletAndCertificate()
         {
-            using (StoreCertificate cert = new StoreCertificate("CN=Alice Signer " + Guid.NewGuid().ToString("N").Substring(0, 6)))
+            using (TestPdf.StoreCertificate cert = new TestPdf.StoreCertificate("CN=Alice Signer " + Guid.NewGuid().ToString("N").Substring(0, 6)))
             {
                 string file = Pdf(Field("F1", "Alice", 600), Field("F2", "Alice", 400));
                 MainForm form = ClientHarness.Start(file, false, null);
@@ -288,51 +288,5 @@ namespace Tests
             }
         }
 
-        /// <summary>
-        /// A certificate with its private key in the current user's store, as Mono keeps them
-        /// (the key in the key pair container named by the certificate's hash), and trusted by the
-        /// system's CA certificates, against which Mono checks validity.
-        /// </summary>
-        private sealed class StoreCertificate : IDisposable
-        {
-            public readonly X509Certificate2 Certificate;
-            private readonly string trusted;
-            private readonly Mono.Security.Cryptography.KeyPairPersistence key;
-
-            public StoreCertificate(string subject)
-            {
-                // Mono's store hands out only keys its TLS library accepts; a key made by Mono is one.
-                System.Security.Cryptography.RSACryptoServiceProvider rsa = new System.Security.Cryptography.RSACryptoServiceProvider(2048);
-                Org.BouncyCastle.Crypto.AsymmetricCipherKeyPair pair = Org.BouncyCastle.Security.DotNetUtilities.GetRsaKeyPair(rsa);
-                Certificate = new X509Certificate2(TestPdf.MakeCert(subject, subject, pair, null).RawData);
-                X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-                store.Open(OpenFlags.ReadWrite);
-                store.Add(Certificate);
-                store.Close();
-                System.Security.Cryptography.CspParameters container = new System.Security.Cryptography.CspParameters();
-                container.KeyContainerName = Mono.Security.Cryptography.CryptoConvert.ToHex(new Mono.Security.X509.X509Certificate(Certificate.RawData).Hash);
-                key = new Mono.Security.Cryptography.KeyPairPersistence(container, rsa.ToXmlString(true));
-                key.Save();
-                trusted = "/usr/local/share/ca-certificates/soc-test-" + Certificate.Thumbprint + ".crt";
-                File.WriteAllText(trusted, "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(Certificate.RawData, Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n");
-                UpdateTrust();
-            }
-
-            private static void UpdateTrust()
-            {
-                System.Diagnostics.Process.Start("update-ca-certificates").WaitForExit();
-            }
-
-            public void Dispose()
-            {
-                X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
-                store.Open(OpenFlags.ReadWrite);
-                store.Remove(Certificate);
-                store.Close();
-                key.Remove();
-                File.Delete(trusted);
-                UpdateTrust();
-            }
-        }
     }
 }

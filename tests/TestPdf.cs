@@ -93,5 +93,52 @@ namespace Tests
                 new Packet(150, 300, 255, 1100), new Packet(250, 300, 255, 1110), new Packet(250, 300, 0, 1120) };
             return new BitBuffer().Pack(samples);
         }
+
+        /// <summary>
+        /// A certificate with its private key in the current user's store, as Mono keeps them
+        /// (the key in the key pair container named by the certificate's hash), and trusted by the
+        /// system's CA certificates, against which Mono checks validity.
+        /// </summary>
+        public sealed class StoreCertificate : IDisposable
+        {
+            public readonly X509Certificate2 Certificate;
+            private readonly string trusted;
+            private readonly Mono.Security.Cryptography.KeyPairPersistence key;
+
+            public StoreCertificate(string subject)
+            {
+                // Mono's store hands out only keys its TLS library accepts; a key made by Mono is one.
+                System.Security.Cryptography.RSACryptoServiceProvider rsa = new System.Security.Cryptography.RSACryptoServiceProvider(2048);
+                Org.BouncyCastle.Crypto.AsymmetricCipherKeyPair pair = Org.BouncyCastle.Security.DotNetUtilities.GetRsaKeyPair(rsa);
+                Certificate = new X509Certificate2(TestPdf.MakeCert(subject, subject, pair, null).RawData);
+                X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+                store.Open(OpenFlags.ReadWrite);
+                store.Add(Certificate);
+                store.Close();
+                System.Security.Cryptography.CspParameters container = new System.Security.Cryptography.CspParameters();
+                container.KeyContainerName = Mono.Security.Cryptography.CryptoConvert.ToHex(new Mono.Security.X509.X509Certificate(Certificate.RawData).Hash);
+                key = new Mono.Security.Cryptography.KeyPairPersistence(container, rsa.ToXmlString(true));
+                key.Save();
+                trusted = "/usr/local/share/ca-certificates/soc-test-" + Certificate.Thumbprint + ".crt";
+                File.WriteAllText(trusted, "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(Certificate.RawData, Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n");
+                UpdateTrust();
+            }
+
+            private static void UpdateTrust()
+            {
+                System.Diagnostics.Process.Start("update-ca-certificates").WaitForExit();
+            }
+
+            public void Dispose()
+            {
+                X509Store store = new X509Store(StoreName.My, StoreLocation.CurrentUser);
+                store.Open(OpenFlags.ReadWrite);
+                store.Remove(Certificate);
+                store.Close();
+                key.Remove();
+                File.Delete(trusted);
+                UpdateTrust();
+            }
+        }
     }
 }
