@@ -151,13 +151,14 @@ namespace Tests
             c.GetType().GetMethod(what, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
         }
 
-        /// <summary>Answers a file dialog with the given path.</summary>
-        public static bool SaveAs(Form dialog, string path)
+        /// <summary>Answers a file dialog ("Save As" or "Open") with the given path.</summary>
+        public static bool AnswerFileDialog(Form dialog, string path)
         {
-            if (!dialog.Text.StartsWith("Save")) return false;
-            ComboBox name = (ComboBox)FindBy(dialog, c => c.GetType() == typeof(ComboBox) && c.Text.EndsWith(".pdf"));
+            if (dialog.Text != "Save As" && dialog.Text != "Open") return false;
+            // The file name box is the editable combo box; the file type box is a drop-down list.
+            ComboBox name = (ComboBox)FindBy(dialog, c => c.GetType() == typeof(ComboBox) && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDown);
             name.Text = path;
-            Click(Button(dialog, "Save"));
+            Click(Button(dialog, dialog.Text == "Open" ? "Open" : "Save"));
             return true;
         }
 

@@ -14,21 +14,9 @@ namespace Tests
 {
     public class ClientTests
     {
-        private static SigProperty Field(string name, string uid, int page, float y)
-        {
-            SigProperty p = new SigProperty();
-            p.NAME = name;
-            p["UID"] = uid;
-            p.PAGENUMBER = page;
-            p.Add("RECT", new RectangleF(100, y, 150, 50));
-            return p;
-        }
-
         private static string PdfWithFields()
         {
-            string file = TestPdf.Make(2);
-            new PDFEditor(file).AddSigField(new ArrayList { Field("F1", "Alice", 1, 600), Field("F2", "Alice", 1, 400), Field("F3", "Bob", 2, 300) });
-            return file;
+            return TestPdf.MakeWithFields(2, TestPdf.Field("F1", "Alice", 1, 600), TestPdf.Field("F2", "Alice", 1, 400), TestPdf.Field("F3", "Bob", 2, 300));
         }
 
         private static SignatureFieldsTreeView Tree(MainForm form)
@@ -39,7 +27,12 @@ namespace Tests
         [Fact]
         public void OpensAPdfWithItsFieldsBySigner()
         {
-            MainForm form = ClientHarness.Start(PdfWithFields(), false, null);
+            MainForm form = ClientHarness.Start(null, false, null);
+            using (new ClientHarness.Answerer(f => ClientHarness.AnswerFileDialog(f, PdfWithFields())))
+            {
+                ClientHarness.Click(ClientHarness.Part<Control>(form, "btnOpen"));
+                ClientHarness.WaitUntilIdle(form);
+            }
             SignatureFieldsTreeView tree = Tree(form);
             Assert.Equal(2, tree.Nodes.Count);
             Assert.Equal(2, tree.GetNodeBySignerName("Alice").Nodes.Count);
@@ -110,7 +103,7 @@ namespace Tests
                     ClientHarness.Click(ClientHarness.Button(f, "OK"));
                     return true;
                 }
-                return ClientHarness.SaveAs(f, f.Text == "Save As" && File.Exists(saved) ? copy : saved);
+                return ClientHarness.AnswerFileDialog(f, File.Exists(saved) ? copy : saved);
             }))
             {
                 ClientHarness.Click(ClientHarness.Part<Control>(form, "btnAddSigner"));

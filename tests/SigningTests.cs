@@ -23,23 +23,6 @@ namespace Tests
             Environment.SetEnvironmentVariable("windir", Path.GetFullPath(Path.Combine(TestUtil.BinDir, "../../../stubs/out/Windows")));
         }
 
-        private static SigProperty Field(string name, string uid, float y)
-        {
-            SigProperty p = new SigProperty();
-            p.NAME = name;
-            if (uid != null) p["UID"] = uid;
-            p.PAGENUMBER = 1;
-            p.Add("RECT", new RectangleF(100, y, 150, 50));
-            return p;
-        }
-
-        private static string Pdf(params SigProperty[] fields)
-        {
-            string file = TestPdf.Make(1);
-            new PDFEditor(file).AddSigField(new ArrayList(fields));
-            return file;
-        }
-
         private static SignatureFieldsTreeView Tree(MainForm form)
         {
             return ClientHarness.Part<SignatureFieldsTreeView>(form, "signatureTreeView");
@@ -80,7 +63,7 @@ namespace Tests
         [Fact]
         public void SignsAFieldWithThePad()
         {
-            string file = Pdf(Field("F1", "Alice", 600));
+            string file = TestPdf.MakeWithFields(1, TestPdf.Field("F1", "Alice", 1, 600));
             MainForm form = ClientHarness.Start(file, false, null);
             SignatureFieldsTreeView tree = Tree(form);
             using (new ClientHarness.Answerer(f => { ClientHarness.DrawSignature(f); ClientHarness.Click(ClientHarness.Button(f, "OK")); return true; }))
@@ -112,7 +95,7 @@ namespace Tests
         [Fact]
         public void SignsAllSelectedFieldsWithOneSignature()
         {
-            string file = Pdf(Field("F1", "Alice", 600), Field("F2", "Alice", 400), Field("F3", "Bob", 200));
+            string file = TestPdf.MakeWithFields(1, TestPdf.Field("F1", "Alice", 1, 600), TestPdf.Field("F2", "Alice", 1, 400), TestPdf.Field("F3", "Bob", 1, 200));
             MainForm form = ClientHarness.Start(file, false, null);
             SignatureFieldsTreeView tree = Tree(form);
             int dialogs = 0;
@@ -132,7 +115,7 @@ namespace Tests
         [Fact]
         public void ReadOnlyFilesAreNotSigned()
         {
-            string file = Pdf(Field("F1", "Alice", 600));
+            string file = TestPdf.MakeWithFields(1, TestPdf.Field("F1", "Alice", 1, 600));
             File.SetAttributes(file, FileAttributes.ReadOnly);
             MainForm form = ClientHarness.Start(file, false, null);
             Assert.Contains("[read-only]", form.Text);
@@ -156,7 +139,7 @@ namespace Tests
         [Fact]
         public void SignNowPlacesAFieldThatADoubleClickSigns()
         {
-            string file = Pdf(Field("F1", "Alice", 600));
+            string file = TestPdf.MakeWithFields(1, TestPdf.Field("F1", "Alice", 1, 600));
             MainForm form = ClientHarness.Start(file, false, null);
             using (new ClientHarness.Answerer(f =>
             {
@@ -187,7 +170,7 @@ namespace Tests
         {
             int port;
             System.Diagnostics.Process server = TestUtil.StartServer("PellerenServer", "PellerenServer.exe", out port);
-            string file = Pdf(Field("F1", null, 600));
+            string file = TestPdf.MakeWithFields(1, TestPdf.Field("F1", null, 1, 600));
             MainForm form = ClientHarness.Start(file, false, c => c.biometricServerURL = "http://127.0.0.1:" + port + "/");
             SignatureFieldsTreeView tree = Tree(form);
             tree.SelectedNodes.Add(tree.Nodes[0].Nodes[0]);
@@ -245,7 +228,7 @@ namespace Tests
         {
             using (TestPdf.StoreCertificate cert = new TestPdf.StoreCertificate("CN=Alice Signer " + Guid.NewGuid().ToString("N").Substring(0, 6)))
             {
-                string file = Pdf(Field("F1", "Alice", 600), Field("F2", "Alice", 400));
+                string file = TestPdf.MakeWithFields(1, TestPdf.Field("F1", "Alice", 1, 600), TestPdf.Field("F2", "Alice", 1, 400));
                 MainForm form = ClientHarness.Start(file, false, null);
                 SignatureFieldsTreeView tree = Tree(form);
                 using (new ClientHarness.Answerer(f =>

@@ -54,6 +54,25 @@ namespace Tests
             return Make(sizes);
         }
 
+        /// <summary>A field's properties: name, signer (none when null), page and box in PDF points.</summary>
+        public static PenPDFLib.SigProperty Field(string name, string uid, int page, float y)
+        {
+            PenPDFLib.SigProperty p = new PenPDFLib.SigProperty();
+            p.NAME = name;
+            if (uid != null) p["UID"] = uid;
+            p.PAGENUMBER = page;
+            p.Add("RECT", new System.Drawing.RectangleF(100, y, 150, 50));
+            return p;
+        }
+
+        /// <summary>A PDF of the given pages with the given fields.</summary>
+        public static string MakeWithFields(int pages, params PenPDFLib.SigProperty[] fields)
+        {
+            string file = Make(pages);
+            new PenPDFLib.PDFEditor(file).AddSigField(new System.Collections.ArrayList(fields));
+            return file;
+        }
+
         public static AsymmetricCipherKeyPair NewKey()
         {
             RsaKeyPairGenerator gen = new RsaKeyPairGenerator();

@@ -8,8 +8,6 @@ namespace com.quateza.offlineclient.CustomControls
 {
     public enum TreeViewSelectionMode
     {
-        SingleSelect,
-        MultiSelect,
         /// <summary>Several nodes, all below the same top-level node.</summary>
         MultiSelectSameRootBranch
     }
@@ -70,7 +68,8 @@ namespace com.quateza.offlineclient.CustomControls
 
     /// <summary>
     /// A TreeView in which a click selects a node and Ctrl+click adds it to (or takes it from) the
-    /// selection, within the SelectionMode; selected nodes are painted in SelectionBackColor.
+    /// selection, as long as all selected nodes share one top-level node; selected nodes are
+    /// painted in SelectionBackColor.
     /// </summary>
     public class MultiSelectTreeView : TreeView
     {
@@ -83,7 +82,6 @@ namespace com.quateza.offlineclient.CustomControls
         public MultiSelectTreeView()
         {
             selectedNodes = new NodesCollection(this);
-            SelectionMode = TreeViewSelectionMode.MultiSelectSameRootBranch;
         }
 
         public NodesCollection SelectedNodes
@@ -116,7 +114,7 @@ namespace com.quateza.offlineclient.CustomControls
         protected override void OnNodeMouseClick(TreeNodeMouseClickEventArgs e)
         {
             TreeNode node = e.Node;
-            bool more = (ModifierKeys & Keys.Control) == Keys.Control && SelectionMode != TreeViewSelectionMode.SingleSelect;
+            bool more = (ModifierKeys & Keys.Control) == Keys.Control;
             if (e.Button == MouseButtons.Right && selectedNodes.IndexOf(node) != -1)
             {
                 // A context menu acts on the selection the node is part of.
@@ -125,8 +123,7 @@ namespace com.quateza.offlineclient.CustomControls
             {
                 selectedNodes.Remove(node);
             }
-            else if (more && (SelectionMode != TreeViewSelectionMode.MultiSelectSameRootBranch
-                || selectedNodes.Count == 0 || RootOf(selectedNodes[0]) == RootOf(node)))
+            else if (more && (selectedNodes.Count == 0 || RootOf(selectedNodes[0]) == RootOf(node)))
             {
                 selectedNodes.Add(node);
             }

@@ -2,7 +2,7 @@ using System.Drawing;
 
 namespace com.quateza.WinForms.Colors
 {
-    public enum QuatezaColors { Orange, Blue, Gray }
+    public enum QuatezaColors { Orange, Blue }
 
     /// <summary>
     /// The colours of the maker's look.
@@ -14,8 +14,7 @@ namespace com.quateza.WinForms.Colors
             switch (color)
             {
                 case QuatezaColors.Orange: return Color.FromArgb(255, 204, 128);
-                case QuatezaColors.Blue: return Color.FromArgb(157, 148, 180);
-                default: return Color.FromArgb(220, 220, 220);
+                default: return Color.FromArgb(157, 148, 180);
             }
         }
     }

@@ -27,7 +27,7 @@ public static class FPDFView
     {
         try
         {
-            PdfReader reader = password == null ? new PdfReader(file) : new PdfReader(file, System.Text.Encoding.UTF8.GetBytes(password));
+            PdfReader reader = new PdfReader(file);
             float[][] sizes = new float[reader.NumberOfPages][];
             for (int i = 0; i < sizes.Length; i++)
             {
