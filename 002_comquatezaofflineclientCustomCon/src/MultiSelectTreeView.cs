@@ -114,23 +114,24 @@ namespace com.quateza.offlineclient.CustomControls
         protected override void OnNodeMouseClick(TreeNodeMouseClickEventArgs e)
         {
             TreeNode node = e.Node;
+            bool selected = selectedNodes.IndexOf(node) != -1;
             bool more = (ModifierKeys & Keys.Control) == Keys.Control;
-            if (e.Button == MouseButtons.Right && selectedNodes.IndexOf(node) != -1)
+            // A right click on a selected node keeps the selection for the context menu.
+            if (!(e.Button == MouseButtons.Right && selected))
             {
-                // A context menu acts on the selection the node is part of.
-            }
-            else if (more && selectedNodes.IndexOf(node) != -1)
-            {
-                selectedNodes.Remove(node);
-            }
-            else if (more && (selectedNodes.Count == 0 || RootOf(selectedNodes[0]) == RootOf(node)))
-            {
-                selectedNodes.Add(node);
-            }
-            else
-            {
-                selectedNodes.Clear();
-                selectedNodes.Add(node);
+                if (more && selected)
+                {
+                    selectedNodes.Remove(node);
+                }
+                else if (more && (selectedNodes.Count == 0 || RootOf(selectedNodes[0]) == RootOf(node)))
+                {
+                    selectedNodes.Add(node);
+                }
+                else
+                {
+                    selectedNodes.Clear();
+                    selectedNodes.Add(node);
+                }
             }
             base.OnNodeMouseClick(e);
         }
