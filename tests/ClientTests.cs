@@ -161,17 +161,38 @@ namespace Tests
         public void PrintsEveryPage()
         {
             MainForm form = ClientHarness.Start(PdfWithFields(), false, null);
-            System.Drawing.Printing.PrintDocument document = ClientHarness.Part<System.Drawing.Printing.PrintDocument>(form, "printDocument");
-            // No printer here: the pages go to a preview instead.
-            document.PrintController = new System.Drawing.Printing.PreviewPrintController();
-            int pages = 0;
-            document.PrintPage += delegate { pages++; };
-            using (new ClientHarness.Answerer(f => { ClientHarness.Click(ClientHarness.Button(f, "OK")); return true; }))
+            // The printer PDF that .ci/run sets up: cups-pdf writes each job as a PDF into ~/PDF.
+            DirectoryInfo output = Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF"));
+            DateTime start = DateTime.Now.AddSeconds(-1);
+            using (new ClientHarness.Answerer(f =>
+            {
+                ((ComboBox)ClientHarness.FindBy(f, c => c is ComboBox)).SelectedItem = "PDF";
+                ClientHarness.Click(ClientHarness.Button(f, "OK"));
+                return true;
+            }))
             {
                 ClientHarness.Click(ClientHarness.Part<Control>(form, "btnPrint"));
-                ClientHarness.Pump(300);
             }
+            int pages = 0;
+            ClientHarness.WaitFor(() =>
+            {
+                foreach (FileInfo pdf in output.GetFiles("*.pdf"))
+                {
+                    if (pdf.LastWriteTime < start) continue;
+                    try
+                    {
+                        pages = new iTextSharp.text.pdf.PdfReader(pdf.FullName).NumberOfPages;
+                        return true;
+                    }
+                    catch (Exception)
+                    {
+                        // cups-pdf is still writing it.
+                    }
+                }
+                return false;
+            });
             Assert.Equal(2, pages);
+            Assert.True(form.Visible);
             form.Dispose();
         }
 

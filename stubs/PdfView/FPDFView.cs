@@ -74,12 +74,22 @@ public static class FPDFView
         return pages[page][1];
     }
 
-    /// <summary>Paints the page's area white into the device context.</summary>
+    /// <summary>
+    /// Paints the page's area white into the device context. Under Mono the hdc of a printer
+    /// Graphics is that Graphics itself, busy while its hdc is held: the paper is left as it is.
+    /// </summary>
     public static void FPDF_RenderPage(IntPtr hdc, int page, int x, int y, int width, int height, int rotate, int flags)
     {
-        using (Graphics g = Graphics.FromHdc(hdc))
+        Graphics g = Graphics.FromHdc(hdc);
+        try
         {
             g.FillRectangle(Brushes.White, x, y, width, height);
+            g.Dispose();
+        }
+        catch (MemberAccessException)
+        {
+            // The wrapper is the printer's own Graphics, which its owner disposes.
+            GC.SuppressFinalize(g);
         }
     }
 
