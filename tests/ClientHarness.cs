@@ -146,7 +146,7 @@ namespace Tests
             pad.GetType().GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(pad, new object[] { message, Keys.Enter });
         }
 
-        private static void Mouse(Control c, string what, int x, int y)
+        public static void Mouse(Control c, string what, int x, int y)
         {
             c.GetType().GetMethod(what, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { new MouseEventArgs(MouseButtons.Left, 1, x, y, 0) });
         }

@@ -40,6 +40,28 @@ namespace Tests
             PDFControl pdf = ClientHarness.Part<PDFControl>(form, "pdfControl");
             Assert.Equal(2, pdf.PageCount);
             Assert.True(ClientHarness.Part<Control>(pdf, "btnPageDown").Enabled);
+
+            string notPdf = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+            File.WriteAllText(notPdf, "not a PDF");
+            using (ClientHarness.Answerer answers = new ClientHarness.Answerer(f => ClientHarness.AnswerFileDialog(f, notPdf)))
+            {
+                ClientHarness.Click(ClientHarness.Part<Control>(form, "btnOpen"));
+                Assert.Contains(answers.Seen, s => s.StartsWith("Error: The file could not be opened."));
+            }
+            form.Dispose();
+        }
+
+        [Fact]
+        public void ClicksOnTheSelectedSignerAndBesideThePagesChangeNothing()
+        {
+            MainForm form = ClientHarness.Start(PdfWithFields(), false, null);
+            SignatureFieldsTreeView tree = Tree(form);
+            TreeNode alice = tree.GetNodeBySignerName("Alice");
+            for (int i = 0; i < 2; i++)
+                typeof(TreeView).GetMethod("OnNodeMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(alice, MouseButtons.Left, 1, 5, 5) });
+            Assert.True(ClientHarness.Part<Control>(form, "btnAddField").Enabled);
+            ClientHarness.Mouse(ClientHarness.Part<Control>(ClientHarness.Part<PDFControl>(form, "pdfControl"), "pdfPositioningPanel"), "OnMouseDoubleClick", 5, 5);
             form.Dispose();
         }
 

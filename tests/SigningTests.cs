@@ -74,6 +74,7 @@ namespace Tests
             }
             Assert.True(IsSigned(file, "F1"));
             Assert.Contains(" l\n", Appearance(file, "F1"));
+            Assert.DoesNotContain("Signature Not Verified", Appearance(file, "F1"));
 
             // The pen data is enveloped for the biometric storage certificate ([1] of the .p7b).
             PdfReader reader = new PdfReader(file);
@@ -244,6 +245,8 @@ namespace Tests
                         Assert.False(ClientHarness.Button(f, "OK").Enabled);
                     }
                     ChooseCertificate(f, cert.Certificate.Thumbprint);
+                    // The field's signer stays; the certificate's name does not replace it.
+                    Assert.Equal("Alice", ClientHarness.Find<TextBox>(f, "textBoxSigner").Text);
                     ClientHarness.Click(ClientHarness.Button(f, "OK"));
                     return true;
                 }))

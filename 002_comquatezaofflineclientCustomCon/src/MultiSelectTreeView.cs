@@ -129,7 +129,8 @@ namespace com.quateza.offlineclient.CustomControls
                 }
                 else
                 {
-                    selectedNodes.Clear();
+                    foreach (TreeNode other in selectedNodes)
+                        if (other != node) selectedNodes.Remove(other);
                     selectedNodes.Add(node);
                 }
             }

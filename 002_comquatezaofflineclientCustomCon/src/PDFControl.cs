@@ -830,7 +830,8 @@ namespace com.quateza.offlineclient.CustomControls
 		
         private void pdfPositioningPanel_MouseDoubleClick(object sender, MouseEventArgs e)
         {
-            OnSignatureClicked(this, new EventArgs<SigFieldDetails>(null));
+            if (OnSignatureClicked != null)
+                OnSignatureClicked(this, new EventArgs<SigFieldDetails>(null));
         }
 
         public bool JumpToField(SigFieldDetails fieldDetails)

@@ -78,6 +78,7 @@ namespace PenPDFLib
 				PdfStamper stamper = PdfStamper.CreateSignature(reader, output, '\0', null, true);
 				PdfSignatureAppearance sap = stamper.SignatureAppearance;
 				sap.SetVisibleSignature(fieldName);
+				sap.Acro6Layers = true;
 				sap.SignDate = DateTime.Now;
 				DrawAppearance(sap);
 

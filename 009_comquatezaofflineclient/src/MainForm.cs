@@ -316,7 +316,7 @@ namespace com.quateza.offlineclient
             PenPDFLib.SigCollection sigCollection = reader.SigFieldsCollection;
             // Sig strings become fields only with -build and while the document has no signature
             // fields. After one pass the fields exist, so they are not added again.
-            if (sigStringsToSignatureObjects && sigCollection.Count == 0)
+            if (sigCollection.Count == 0 && sigStringsToSignatureObjects)
                 SigStringsToSignatureObjects();
 
             pdfControl.FileName = fileName;

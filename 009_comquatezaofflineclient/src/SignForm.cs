@@ -118,7 +118,7 @@ namespace com.quateza.offlineclient {
 			{
 				certificate = e.Value;
 				buttonOk.Enabled = true;
-				if (textBoxSigner.Enabled)
+				if (!textBoxSigner.ReadOnly)
 				{
 					textBoxSigner.Text = Utils.Utils.GetCommonName(certificate.SubjectName);
 				}
