@@ -73,8 +73,9 @@ namespace Tests
                 ClientHarness.WaitUntilIdle(form);
             }
             Assert.True(IsSigned(file, "F1"));
-            Assert.Contains(" l\n", Appearance(file, "F1"));
-            Assert.DoesNotContain("Signature Not Verified", Appearance(file, "F1"));
+            string appearance = Appearance(file, "F1");
+            Assert.Contains(" l\n", appearance);
+            Assert.DoesNotContain("Signature Not Verified", appearance);
 
             // The pen data is enveloped for the biometric storage certificate ([1] of the .p7b).
             PdfReader reader = new PdfReader(file);
