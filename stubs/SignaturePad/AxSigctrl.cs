@@ -15,6 +15,8 @@ namespace AxSIGCTRLLib
     {
         private const int PEN_DOWN = 255;
         private const int PEN_UP = 0;
+        // As many samples as Pelleren.BitBuffer.Pack holds: 2 + 7 bytes a sample in 10,240 bytes of 7 bits.
+        private const int MAX_SAMPLES = 1279;
 
         private readonly List<Packet> samples = new List<Packet>();
         private readonly Timer pauseTimer = new Timer();
@@ -68,6 +70,7 @@ namespace AxSIGCTRLLib
 
         private void AddSample(int x, int y, int pressure)
         {
+            if (samples.Count == MAX_SAMPLES) return;
             samples.Add(new Packet(x, y, pressure, Environment.TickCount - startTime));
             Invalidate();
         }
