@@ -57,14 +57,31 @@ namespace Tests
             double clientWidth = (first.Height + 1) * 595.0 / 842;
             Assert.InRange(second.Height, clientWidth * 612 / 792 - 3, clientWidth * 612 / 792 + 1);
             Assert.True(first.Height > second.Height);
+            // Each page starts below the one before, also after a resize.
+            Assert.Equal(first.Bottom + 1, second.Top);
+
+            // A field on a page the document lacks is not jumped to, and the layout goes on.
+            Assert.False(control.JumpToField(Field("F9", "Alice", 5, new RectangleF(1, 1, 10, 10), false)));
+            form.ClientSize = new Size(560, 450);
+            ClientHarness.Pump(100);
+            Assert.Equal(control.ClientSize.Height, ClientHarness.Part<Panel>(control, "controlsPanel").Bottom);
+            Assert.Equal(first.Bottom + 1, second.Top);
+
+            // A page without a host that listens takes clicks; a closed view closes its pages.
+            PDFPageControl lone = new PDFPageControl(FPDFView.FPDF_LoadDocument(file, null), 0);
+            ClientHarness.Mouse(lone, "OnMouseDown", 5, 5);
+            ClientHarness.Mouse(lone, "OnMouseDoubleClick", 5, 5);
+            int pageHandle = ClientHarness.Part<int>(first, "hPDFPage");
             form.Close();
+            Assert.Throws<KeyNotFoundException>(() => FPDFView.FPDF_GetPageWidth(pageHandle));
         }
 
         [Fact]
         public void SignatureBoxesMapBetweenScreenAndPdfPoints()
         {
             Form form;
-            PDFControl control = OpenControl(TestPdf.Make(2), out form);
+            PDFControl control = OpenControl(TestPdf.Make(3), out form);
+            control.EnableFieldDesign = true;
             Assert.Equal("Field  1", control.NewFieldName());
 
             SigFieldDetails placed = Field("Field  1", "Alice", 2, new RectangleF(100, 200, 150, 50), false);
@@ -94,7 +111,32 @@ namespace Tests
             Assert.Equal(unplaced.Rectangle.Y, rect.Y, 0);
             Assert.Equal(unplaced.Rectangle.Width, rect.Width, 0);
             Assert.Equal(rect.Height, unplaced.Raw_Property.HEIGHT, 0);
+
+            // Dragged onto the next page, the field leaves the page it was on.
+            ClientHarness.Mouse(tracker, "OnMouseDown", 10, 10);
+            ClientHarness.Mouse(tracker, "OnMouseMove", 10, 10);
+            ClientHarness.Mouse(tracker, "OnMouseMove", 10, 610);
+            ClientHarness.Mouse(tracker, "OnMouseUp", 10, 610);
+            Assert.Equal(2, unplaced.PageNumber);
+            Assert.DoesNotContain(unplaced, ClientHarness.Part<List<SigFieldDetails>>(control.GetPageControl(0), "signaturesBox"));
+            Assert.Contains(unplaced, ClientHarness.Part<List<SigFieldDetails>>(control.GetPageControl(1), "signaturesBox"));
+
+            // A field that reaches past its page gets a tracker where it is.
+            SigFieldDetails wide = Field("Field  3", "Alice", 1, new RectangleF(500, 200, 150, 50), false);
+            wide.RequierSave = true;
+            control.AddSignatureBox(wide, false);
+            Assert.True(control.JumpToField(wide));
+            Assert.Same(wide, FindTracker(control).Tag);
             form.Close();
+
+            // The handles lie at the tracker's own edges, also when only a part of it is repainted.
+            RectTracker lone = new RectTracker(new Rectangle(0, 0, 140, 85), true);
+            using (Bitmap bitmap = new Bitmap(140, 85))
+            using (Graphics g = Graphics.FromImage(bitmap))
+                typeof(Control).GetMethod("OnPaint", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(lone, new object[] { new PaintEventArgs(g, new Rectangle(0, 0, 40, 30)) });
+            lone.Hit_Test(137, 82);
+            Assert.Equal(Cursors.SizeNWSE, Cursor.Current);
         }
 
         private static RectTracker FindTracker(Control parent)

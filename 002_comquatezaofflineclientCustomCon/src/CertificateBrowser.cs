@@ -129,7 +129,7 @@ namespace com.quateza.offlineclient.CustomControls
             // The list starts hidden, so it is shown only once it is filled.
             labelLoading.Visible = false;
             listView.Visible = true;
-            Cursor.Current = Cursors.AppStarting;
+            Cursor.Current = Cursors.Default;
         }
 
         private void backgroundLoadCertificate_DoWork(object sender, DoWorkEventArgs e)

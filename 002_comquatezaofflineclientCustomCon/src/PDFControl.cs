@@ -316,7 +316,11 @@ namespace com.quateza.offlineclient.CustomControls
 
 		public void RemoveAllPages ()
 		{
+            Control[] pages = new Control[pdfPositioningPanel.Controls.Count];
+            pdfPositioningPanel.Controls.CopyTo (pages, 0);
             pdfPositioningPanel.Controls.Clear ();
+            foreach (Control page in pages)
+                page.Dispose ();
 		}
 
 		public void ClosePDF ()
@@ -364,8 +368,8 @@ namespace com.quateza.offlineclient.CustomControls
 				PDFPageControl pdfPageControl = new PDFPageControl (pdf_doc, i);
 				FPDFView.FPDF_ClosePage (tempPage);
 
-				// PagePosition
-				pdfPageControl.Location = new Point (0, pageHeight * i);
+				// PagePosition: below the pages before it, whose heights maxScrollValue sums up
+				pdfPageControl.Location = new Point (0, maxScrollValue - pageHeight);
 
 				// Page name
 				pdfPageControl.Name = "page" + (i + 1).ToString ();
@@ -557,6 +561,8 @@ namespace com.quateza.offlineclient.CustomControls
             if (rectTracker != null)
             {
                 this.Controls.Remove (rectTracker);
+                ((SigFieldDetails)rectTracker.Tag).HighLighted = false;
+                rectTracker.Dispose ();
                 rectTracker = null;
             }
 
@@ -577,8 +583,10 @@ namespace com.quateza.offlineclient.CustomControls
             statusBarToolTip.Active = true;
 
 			// Calling the move handler once right away snaps the field to the tracker's starting
-			// rectangle.
+			// rectangle. A field that does not fit its page keeps the tracker where it is.
+			trackerStarting = true;
 			rectTracker_OnTrackerMove (rectTracker, System.EventArgs.Empty);
+			trackerStarting = false;
 		}
 
         private void rectTracker_TrackerDoubleClick(object sender, System.EventArgs e)
@@ -605,7 +613,7 @@ namespace com.quateza.offlineclient.CustomControls
         /// <summary>
         /// The field moves only if the tracker rectangle, converted to PDF units, lies fully inside
         /// the page under the tracker. Otherwise the tracker is rebuilt at the field's stored
-        /// rectangle, which undoes the drag.
+        /// rectangle, which undoes the drag; a tracker just started there is left as it is.
         /// </summary>
         private void SnapSignatureBoxToTracker(RectTracker rt)
         {
@@ -619,7 +627,7 @@ namespace com.quateza.offlineclient.CustomControls
             if (pdfControl != null && RectWithinPage(pdfControl, rect))
             {
                 // old page
-                pdfControl.RemoveSignatureBox(sigfield);
+                GetPageControl(sigfield).RemoveSignatureBox(sigfield);
 
                 sigfield.Rectangle = rect;
                 sigfield.Raw_Property.PAGENUMBER = pageNumber;
@@ -628,7 +636,7 @@ namespace com.quateza.offlineclient.CustomControls
                 PDFPageControl pdfPage = GetPageControl(sigfield);
                 pdfPage.AddSignatureBox(sigfield);
             }
-            else
+            else if (!trackerStarting)
             {
                 KillTracker();
                 StartTracker(sigfield);
@@ -748,8 +756,8 @@ namespace com.quateza.offlineclient.CustomControls
 
                     FPDFView.FPDF_ClosePage(tempPage);
 
-                    // PagePosition									
-                    page.Location = new Point(0, pageHeight * i);
+                    // PagePosition: below the pages before it
+                    page.Location = new Point(0, maxScrollValue - pageHeight);
 
                     // Page size
                     page.Size = new Size(clientWidth - 30, pageHeight - 1);
@@ -842,6 +850,7 @@ namespace com.quateza.offlineclient.CustomControls
             PDFPageControl fieldpage = GetPageControl(fieldDetails.PageNumber - 1);
             if (fieldpage == null)
             {
+                ResumeLayout();
                 return false;
             }
 
@@ -1037,6 +1046,7 @@ namespace com.quateza.offlineclient.CustomControls
 
         private bool m_allowSetCustomButtonVisible;
         private bool m_enableFieldDesign;
+        private bool trackerStarting;
 		#endregion Members
     }
 }

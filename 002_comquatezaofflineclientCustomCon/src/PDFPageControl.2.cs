@@ -22,6 +22,10 @@ namespace com.quateza.offlineclient.CustomControls
             }
             // Runs on both paths so the base control still releases its own resources.
             base.Dispose(disposing);
+            // The page loaded in the constructor is closed with the control.
+            if (hPDFPage != 0)
+                FPDFView.FPDF_ClosePage(hPDFPage);
+            hPDFPage = 0;
         }
 
         private System.Windows.Forms.Panel trackerPanel;

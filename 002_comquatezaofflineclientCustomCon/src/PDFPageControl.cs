@@ -240,6 +240,8 @@ namespace com.quateza.offlineclient.CustomControls
                                 attributes);
 
                 }
+                imgToDraw.Dispose();
+                attributes.Dispose();
 
                 // Draw the arrow clickmarker
                 g.DrawRectangle(Pens.Red, arrowLine);
@@ -304,11 +306,12 @@ namespace com.quateza.offlineclient.CustomControls
         }
 
         /// <summary>
-        /// Raised for every double click. The argument holds null when no field was hit, so the
-        /// host also learns of misses.
+        /// Raised for every double click when a host listens. The argument holds null when no field
+        /// was hit, so the host also learns of misses.
         /// </summary>
         private void OnDoubleClick(object sender, MouseEventArgs e)
         {
+            if (OnSigFieldClicked == null) return;
             var field = GetClickdField(e.Location);
             if (field != null)
             {
@@ -338,11 +341,12 @@ namespace com.quateza.offlineclient.CustomControls
         }
 
         /// <summary>
-        /// As with a double click, every press raises OnSelected, with null when the point is
-        /// outside all boxes.
+        /// As with a double click, every press raises OnSelected when a host listens, with null when
+        /// the point is outside all boxes.
         /// </summary>
         private void PDFPageControl_MouseDown(object sender, MouseEventArgs e)
         {
+            if (OnSelected == null) return;
             var field = GetClickdField(e.Location);
             if (field != null)
             {

@@ -108,12 +108,12 @@ namespace com.quateza.offlineclient.CustomControls
 
             Pen ptrn = new Pen(Color.Black, 2f);
             ptrn.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
-            // Handles are laid out from the clip rectangle, so a partial repaint places them
-            // relative to the invalidated area rather than the whole control.
-            e.Graphics.DrawRectangle(ptrn, e.ClipRectangle);
+            // Border and handles are laid out from the whole control, also when only a part of it
+            // is repainted.
+            e.Graphics.DrawRectangle(ptrn, ClientRectangle);
             ptrn.Dispose();
 
-            SetRectangles(e.ClipRectangle);
+            SetRectangles(ClientRectangle);
             e.Graphics.FillRectangles(Brushes.Black, smallRect);
             e.Graphics.DrawRectangles(Pens.Black, smallRect);
         }

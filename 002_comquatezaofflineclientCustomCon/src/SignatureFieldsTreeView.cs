@@ -282,15 +282,14 @@ namespace com.quateza.offlineclient.CustomControls
 
         /// <summary>
         /// The signer is taken from the "UID" entry of Raw_Property, and a cast failure throws if
-        /// that entry is not a string. False is returned when a node's text already equals the
-        /// field name.
+        /// that entry is not a string. False is returned when a field node of that name exists.
         /// </summary>
         public bool AddSigField(SigFieldDetails sf)
         {
             var property = sf.Raw_Property;
             string nameId = (string) property["UID"];
 
-			if (GetNodeBySignerName(sf.FieldName) != null)
+			if (Nodes.Find(sf.FieldName, true).Length > 0)
 				return false;
 
             TreeNode tnRoot = GetNodeBySignerName(nameId);
