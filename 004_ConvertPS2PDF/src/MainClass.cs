@@ -231,16 +231,14 @@ namespace ConvertPS2PDF
                     if (!success) {
                         throw new Exception("PostScript Convert to PDF failed !!!");
                     }
-                    // Replace acts on every ".ps" in the path, not only the extension.
-                    DocumentName = DocumentName.Replace(".ps", ".pdf");
+                    // Ghostscript wrote the PDF beside the job, under the same random name.
+                    DocumentName = strFileDir + randomFileName + ".pdf";
 
 
-                    // The name is cut at its first dot, so a title like "a.b" yields "a.pdf". An
+                    // Only the ".ps" extension is cut, so a title like "a.b" yields "a.b.pdf". An
                     // existing PDF with that name is overwritten.
-                    strFileName = strFileName.Substring(0, strFileName.IndexOf("."));
-                    // Replace also hits any other occurrence of the random digits in the directory
-                    // path.
-                    string tempFileName = DocumentName.Replace(randomFileName, strFileName);
+                    strFileName = strFileName.Substring(0, strFileName.LastIndexOf("."));
+                    string tempFileName = strFileDir + strFileName + ".pdf";
 
                      Trace.WriteLine(DocumentName);
 

@@ -100,8 +100,8 @@ namespace ConvertPS2PDF
 								}
 								else
 								{
-									ord +=  GetORD(92);
-									ord +=  GetORD(ch);
+									// Any other escaped byte stands for itself, e.g. \\ for 92.
+									ordNum = ch;
 								}
 							}
 							else
@@ -242,7 +242,17 @@ namespace ConvertPS2PDF
 						resources = fonts.GetAsDict(new PdfName(key));
 						dict = resources.GetAsDict(PdfName.Encoding);
 						differences = dict.GetAsArray(PdfName.Differences);
-						al = new ArrayList((ICollection)differences.ArrayList);
+						// A number in Differences sets the code of the glyph names after it, so al
+						// is filled by code: al[code] holds that code's glyph name.
+						al = new ArrayList(new object[256]);
+						int code = 0;
+						foreach (PdfObject entry in differences.ArrayList)
+						{
+							if (entry.IsNumber())
+								code = ((PdfNumber)entry).IntValue;
+							else if (code < 256)
+								al[code++] = entry;
+						}
 						FoundSig = al.Contains(new PdfName("grave"));
 						FoundSig &= al.Contains(new PdfName("o"));
 						FoundSig &= al.Contains(new PdfName("r"));
@@ -284,7 +294,7 @@ namespace ConvertPS2PDF
 
 				for(int i = 0; i < l.Count;i++)
 				{
-                    // A position above 255 throws here and the method returns null.
+                    // Codes run from 0 to 255, so each fits a byte.
                     result[i] = System.Convert.ToByte(l[i]);
 				}
 			}
@@ -315,7 +325,7 @@ namespace ConvertPS2PDF
 					return 0;
 				}
 				
-				for (int offset = nStartOffset; offset < searchIn.Length; ++offset)
+				for (int offset = nStartOffset; offset <= searchIn.Length - searchFor.Length; ++offset)
 				{
 					int iSearch = offset;
 					bool fFound = true;

@@ -108,6 +108,7 @@ namespace ConvertPS2PDF
 			public int    dwX;
 			public int    dwY;
 			public int    dwXSize;
+			public int    dwYSize;
 			public int    dwXCountChars;
 			public int    dwYCountChars;
 			public int    dwFillAttribute;
@@ -135,8 +136,8 @@ namespace ConvertPS2PDF
 		private static extern bool CreateProcess(
 			string lpApplicationName,
 			string lpCommandLine,
-			ref IntPtr lpProcessAttributes,
-			ref IntPtr lpThreadAttributes,
+			IntPtr lpProcessAttributes,
+			IntPtr lpThreadAttributes,
 			bool bInheritHandles,
 			uint dwCreationFlags,
 			IntPtr lpEnvironment,
@@ -178,10 +179,10 @@ namespace ConvertPS2PDF
 
 		/// <summary>
 		/// Starts stProcessName under a primary token duplicated from the current process, on the
-		/// interactive desktop, with c:\ as working directory. Every failure is only traced, so the
-		/// caller cannot tell whether a process started.
+		/// interactive desktop, with c:\ as working directory, and args after its name on the command
+		/// line. Every failure is traced, and false tells the caller that no process started.
 		/// </summary>
-		public void RunProcess(String stProcessName,
+		public bool RunProcess(String stProcessName,
 			                    String args)
 		{
 			Trace.WriteLine("ProcessUtility::RunProcess");
@@ -228,7 +229,7 @@ namespace ConvertPS2PDF
 
 				retVal = CreateProcessAsUser(hUserTokenDup,	
 					stProcessName, 
-					String.Empty,
+					"\"" + stProcessName + "\" " + args,
 					ref sa,
 					ref sa, 
 					false,
@@ -241,19 +242,23 @@ namespace ConvertPS2PDF
 				if (!retVal) 
 				{
 					int Error = Marshal.GetLastWin32Error();
+					CloseHandle(hUserTokenDup);
 
 					Exception ex = new Exception("CreateProcessAsUser Failed");
 					throw ex;
 				}
 
+				CloseHandle(pi.hProcess);
+				CloseHandle(pi.hThread);
 				retVal = CloseHandle(hUserTokenDup);
 			}
 			catch (Exception ex)
 			{
-				// Both thrown failures and any exception from the calls end here; the method
-				// returns normally either way.
+				// Both thrown failures and any exception from the calls end here.
 				Trace.WriteLine(ex.Message);
+				return false;
 			}
+			return true;
 		}
 		
 		/// <summary>
@@ -270,13 +275,17 @@ namespace ConvertPS2PDF
 			pi = new PROCESS_INFORMATION();
 			STARTUPINFO ai;
 			ai = new STARTUPINFO();
+			ai.cb = Marshal.SizeOf(ai);
+			// Null attributes: default security for the process and its thread.
 			IntPtr ptrProcessAttributes  = new IntPtr(0);
 			IntPtr ptrThreadAttributes = new IntPtr(0);
 			// Creation flag for normal scheduling priority.
 			const int NORMAL_PRIORITY_CLASS = 0x00000020;
 
-			CreateProcess(Command,CommandLine,ref ptrProcessAttributes,ref ptrThreadAttributes,false,
+			CreateProcess(Command,CommandLine,ptrProcessAttributes,ptrThreadAttributes,false,
 									NORMAL_PRIORITY_CLASS, IntPtr.Zero,null,ref ai,out pi); 
+			CloseHandle(pi.hProcess);
+			CloseHandle(pi.hThread);
 
 			
 			

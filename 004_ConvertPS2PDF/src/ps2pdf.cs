@@ -39,8 +39,8 @@ namespace ConvertPS2PDF
 		}
 
 	    /// <summary>
-	    /// Returns false if the input file, the Ghostscript registry entry or its DLL is missing.
-	    /// The input .ps file is deleted once conversion has been attempted, whatever the result.
+	    /// Returns false if the input file, the Ghostscript registry entry or its DLL is missing, or
+	    /// if the conversion fails. The input .ps file is deleted only once it is converted.
 	    /// </summary>
 	    public bool LocalConvert(string psFile)
 	    {
@@ -125,13 +125,13 @@ namespace ConvertPS2PDF
 
 	        bool success = LocalConvert2PDF();
             cmdfi = new FileInfo(dllFile);
-	        cmdfi.Delete();
+	        if (success)
+	            cmdfi.Delete();
 	        return success;
 	    }
 
 	    /// <summary>
-	    /// Returns false only if an exception is thrown. A negative result from
-	    /// gsapi_init_with_args is traced but still counts as success.
+	    /// Returns false if an exception is thrown or gsapi_init_with_args reports an error.
 	    /// </summary>
 	    private bool LocalConvert2PDF()
 	    {
@@ -149,7 +149,9 @@ namespace ConvertPS2PDF
 	            }
 
 	            exitcode = gsapi_init_with_args(pPass, gsargv.Length, gsargv);
-	            
+	            // gs_error_Quit (-101) is a job that ends with quit, not an error.
+	            if (exitcode == -101)
+	                exitcode = 0;
 	            if (exitcode < 0)
 	                Trace.WriteLine("gsapi_init_with_args - ERROR");
 
@@ -163,7 +165,7 @@ namespace ConvertPS2PDF
 	            Trace.WriteLine("Convert2PDF " + ex.Message);
 	            return false;
 	        }
-	        return true;
+	        return exitcode >= 0;
 	    }
 	}
 }
