@@ -626,8 +626,10 @@ namespace com.quateza.offlineclient.CustomControls
 
             if (pdfControl != null && RectWithinPage(pdfControl, rect))
             {
-                // old page
-                GetPageControl(sigfield).RemoveSignatureBox(sigfield);
+                // old page, if the field was on one
+                PDFPageControl oldPage = GetPageControl(sigfield);
+                if (oldPage != null)
+                    oldPage.RemoveSignatureBox(sigfield);
 
                 sigfield.Rectangle = rect;
                 sigfield.Raw_Property.PAGENUMBER = pageNumber;
