@@ -68,6 +68,21 @@ namespace Tests
             Assert.Equal(1, reader.BlankSignatures.Count);
             Assert.Equal(0, reader.SignedSignatures.Count);
             Assert.Equal("Alice", ((SigProperty)reader.SigFieldsCollection["F1"])["UID"]);
+
+            // On pages turned by 90, 180 and 270 degrees a field's box reads back as it was placed on the shown page.
+            string turned = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pdf");
+            PdfReader pages = new PdfReader(TestPdf.Make(3));
+            using (FileStream fs = new FileStream(turned, FileMode.Create))
+            {
+                PdfStamper stamper = new PdfStamper(pages, fs);
+                for (int i = 1; i <= 3; i++) pages.GetPageN(i).Put(PdfName.Rotate, new PdfNumber(90 * i));
+                stamper.Close();
+            }
+            RectangleF box = new RectangleF(100, 200, 150, 50);
+            new PDFEditor(turned).AddSigField(new ArrayList { Field("R1", 1, box, "Alice"), Field("R2", 2, box, "Alice"), Field("R3", 3, box, "Alice") });
+            SigCollection shown = new PenPDFReader(turned).SigFieldsCollection;
+            foreach (string name in new[] { "R1", "R2", "R3" })
+                Assert.Equal(box, (RectangleF)((SigProperty)shown[name])["RECT"]);
         }
 
         [Fact]
@@ -138,6 +153,14 @@ namespace Tests
             }
             // The pad's y axis points down: the first stroke (pad y 100..150) lies above the second (pad y 300).
             Assert.True(float.Parse(points[0].Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture) > float.Parse(points[3].Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture));
+
+            // A long signature is packed whole, and the same buffer packs it alike a second time.
+            Packet[] many = new Packet[1300];
+            for (int i = 0; i < many.Length; i++) many[i] = new Packet(i, i % 7, 255, i);
+            BitBuffer buffer = new BitBuffer();
+            sig.SignatureString = buffer.Pack(many);
+            Assert.Equal(1300, sig.GetPackets().Length);
+            Assert.Equal(sig.SignatureString, buffer.Pack(many));
         }
 
         [Fact]

@@ -21,6 +21,13 @@ namespace Tests
         {
             // The signature font comes from the Windows folder: the build's stand-in holds ARIAL.TTF.
             Environment.SetEnvironmentVariable("windir", Path.GetFullPath(Path.Combine(TestUtil.BinDir, "../../../stubs/out/Windows")));
+            // As the program's config has it: no font of its own.
+            FontPath("");
+        }
+
+        private static void FontPath(string path)
+        {
+            ((System.Configuration.ApplicationSettingsBase)typeof(MainForm).Assembly.GetType("com.quateza.offlineclient.Properties.Settings").GetProperty("Default").GetValue(null))["FontPath"] = path;
         }
 
         private static SignatureFieldsTreeView Tree(MainForm form)
@@ -65,6 +72,8 @@ namespace Tests
         {
             string file = TestPdf.MakeWithFields(1, TestPdf.Field("F1", "Alice", 1, 600));
             MainForm form = ClientHarness.Start(file, false, null);
+            // The configured font sets the signature's text.
+            FontPath("/usr/share/fonts/truetype/liberation/LiberationSerif-Regular.ttf");
             SignatureFieldsTreeView tree = Tree(form);
             using (new ClientHarness.Answerer(f => { ClientHarness.DrawSignature(f); ClientHarness.Click(ClientHarness.Button(f, "OK")); return true; }))
             {
@@ -72,7 +81,9 @@ namespace Tests
                 tree.SignMenuItem.PerformClick();
                 ClientHarness.WaitUntilIdle(form);
             }
+            FontPath("");
             Assert.True(IsSigned(file, "F1"));
+            Assert.Contains("LiberationSerif", Encoding.ASCII.GetString(File.ReadAllBytes(file)));
             string appearance = Appearance(file, "F1");
             Assert.Contains(" l\n", appearance);
             Assert.DoesNotContain("Signature Not Verified", appearance);
@@ -231,10 +242,13 @@ namespace Tests
             using (TestPdf.StoreCertificate cert = new TestPdf.StoreCertificate("CN=Alice Signer " + Guid.NewGuid().ToString("N").Substring(0, 6)))
             {
                 string file = TestPdf.MakeWithFields(1, TestPdf.Field("F1", "Alice", 1, 600), TestPdf.Field("F2", "Alice", 1, 400));
-                MainForm form = ClientHarness.Start(file, false, null);
+                // "Ask" as the default lets the user choose the method.
+                MainForm form = ClientHarness.Start(file, false, c => c.defaultSigningMethod = "Ask");
                 SignatureFieldsTreeView tree = Tree(form);
+                bool methodChoosable = true;
                 using (new ClientHarness.Answerer(f =>
                 {
+                    methodChoosable &= ClientHarness.Find<ComboBox>(f, "comboBoxMethod").Enabled;
                     if (tree.SelectedNodes[0].Name == "F1")
                     {
                         ChooseMethod(f, "Certificate");
@@ -271,6 +285,7 @@ namespace Tests
                 Assert.NotNull(reader.AcroFields.GetSignatureDictionary("F2").Get(PDFSigner.PEN_DATA));
                 reader.Close();
                 Assert.Contains(" l\n", Appearance(file, "F2"));
+                Assert.True(methodChoosable);
                 form.Dispose();
             }
         }

@@ -24,8 +24,10 @@ namespace Pelleren
         public String Pack(Packet[] pkt)
         {
             m_nBitNum = 0;
-            m_buffer = new byte[10240];
+            // 2 + 7 bytes a sample, 8 bits each, stored 7 bits a byte, and the byte started last.
+            m_buffer = new byte[(2 + 7 * pkt.Length) * 8 / 7 + 2];
             m_nBitNum = 0;
+            index = 0;
 
             string _pack = "";
             byte bb;
@@ -40,9 +42,10 @@ namespace Pelleren
             AddLetter(lo);
 
             int firsttime = 0;
+            bool first = true;
             foreach (Packet sample in pkt)
             {
-                if (firsttime == 0) { firsttime = sample.t; }
+                if (first) { firsttime = sample.t; first = false; }
                 // Time is stored as a 16-bit offset from the first sample's time.
                 int timediff = sample.t - firsttime;
 

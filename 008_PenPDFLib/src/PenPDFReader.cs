@@ -169,6 +169,22 @@ namespace PenPDFLib
 				rect.Height = Math.Abs((float)ar[2] - (float)ar[0]);
 				rect.Y = pageSize.Height - (float)ar[2] - rect.Height;
 			}
+			// Turned by 180 or 270 degrees, the box is given as the page is shown, whichever
+			// corners Rect lists first.
+			else if (rotation == 180) 
+			{
+				rect.X = pageSize.Width - Math.Max((float)ar[0], (float)ar[2]);
+				rect.Y = pageSize.Height - Math.Max((float)ar[1], (float)ar[3]);
+				rect.Width = Math.Abs((float)ar[2] - (float)ar[0]);
+				rect.Height = Math.Abs((float)ar[3] - (float)ar[1]);
+			}
+			else if (rotation == 270) 
+			{
+				rect.X = pageSize.Width - Math.Max((float)ar[1], (float)ar[3]);
+				rect.Y = Math.Min((float)ar[0], (float)ar[2]);
+				rect.Width = Math.Abs((float)ar[3] - (float)ar[1]);
+				rect.Height = Math.Abs((float)ar[2] - (float)ar[0]);
+			}
 			strKey = "RECT";
 			SigProperty.Add(strKey,rect);
 			System.Collections.IDictionaryEnumerator en = ((IDictionary)System.Linq.Enumerable.ToDictionary(merge.Keys, k => k, k => merge.Get(k))).GetEnumerator();

@@ -150,9 +150,9 @@ namespace com.quateza.offlineclient
             if (Program.CONFIG != null && Convert.ToBoolean(Program.CONFIG.configValues.ProxySettings.UseProxy))
             {
                 client.ProxyHost = Program.CONFIG.configValues.ProxySettings.ProxyHost;
-                // Convert.ToInt16 throws for a port above 32767. Like any error here, it
-                // propagates to the constructor, which only logs it.
-                client.ProxyPort = Convert.ToInt16(Program.CONFIG.configValues.ProxySettings.ProxyPort);
+                // A port that is not a number throws. Like any error here, it propagates to the
+                // constructor, which only logs it.
+                client.ProxyPort = Convert.ToInt32(Program.CONFIG.configValues.ProxySettings.ProxyPort);
                 client.ProxyCredentialsDomain = Program.CONFIG.configValues.ProxySettings.ProxyCredentialsDomain;
                 client.ProxyCredentialsUser = Program.CONFIG.configValues.ProxySettings.ProxyCredentialsUser;
                 client.ProxyCredentialsPwd = Program.CONFIG.configValues.ProxySettings.ProxyCredentialsPassword;
@@ -477,8 +477,14 @@ namespace com.quateza.offlineclient
         {
             this.signatureTreeView.SelectedNodes.Clear();
             this.signatureTreeView.Nodes.Clear();
-            // Reading e.Result rethrows any exception thrown in BackGroundOpenPDF_DoWork.
-            PenPDFLib.SigCollection sigCollection = (PenPDFLib.SigCollection)(e.Result as PenPDFLib.SigCollection);
+            // Reading e.Result rethrows any exception thrown in BackGroundOpenPDF_DoWork, so a
+            // failed read is reported and shows no saved fields.
+            if (e.Error != null)
+            {
+                log.Error("Reading the signature fields failed: ", e.Error);
+                MessageBox.Show(MultiLingualism.MultiLingualism.GetString(this.GetType(), "ERROR_fileLoad"), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
+            PenPDFLib.SigCollection sigCollection = (PenPDFLib.SigCollection)((e.Error == null ? e.Result : null) as PenPDFLib.SigCollection);
             labelLoadinTreeView.Hide();
             if (sigCollection != null)
             {
@@ -858,12 +864,12 @@ namespace com.quateza.offlineclient
             else
                 signerName = arg.form.SignerName;
 
-            SignField(signerName, arg.form.Signature, arg.form.Certificate, arg.form.SigningLocation, arg.form.SigningReason, arg.fd, signer);
-
-            e.Result = arg;
+            // Only a signed field is handed on to be marked as saved; a failed one stays unsaved.
+            if (SignField(signerName, arg.form.Signature, arg.form.Certificate, arg.form.SigningLocation, arg.form.SigningReason, arg.fd, signer))
+                e.Result = arg;
         }
 
-        private void SignField(string uid, Pelleren.Signature Signature, X509Certificate2 Certificate, string SigningLocation, string SigningReason, SigFieldDetails fd, PenPDFLib.PDFSigner signer)
+        private bool SignField(string uid, Pelleren.Signature Signature, X509Certificate2 Certificate, string SigningLocation, string SigningReason, SigFieldDetails fd, PenPDFLib.PDFSigner signer)
         {
 
             StringBuilder sbstatus = new StringBuilder();
@@ -924,7 +930,9 @@ namespace com.quateza.offlineclient
                 signer.ReasonLabel = MultiLingualism.MultiLingualism.GetString(typeof(MainForm), "INFO_reason");
             }
 
-            signer.Font = Path.Combine(Environment.GetEnvironmentVariable("windir"), @"Fonts\ARIAL.TTF");
+            // Without a configured font the signature text is set in the system's Arial.
+            if (signer.Font == null)
+                signer.Font = Path.Combine(Environment.GetEnvironmentVariable("windir"), @"Fonts\ARIAL.TTF");
 
             try
             {
@@ -946,12 +954,13 @@ namespace com.quateza.offlineclient
 
                 if (sigok == false)
                 {
-                    // Neither this nor any other failure leaves SignField. Callers always go on
-                    // and reopen the file, and the user sees only the message box.
+                    // Neither this nor any other failure leaves SignField. The user sees the
+                    // message box, and false tells the caller that the field was not signed.
                     throw new Exception("Signing was not successfull: " + sbstatus.ToString());
                 }
 
                 log.Debug("Signing successfull: " + sbstatus.ToString());
+                return true;
             }
             catch (IOException ioEx)
             {
@@ -963,6 +972,7 @@ namespace com.quateza.offlineclient
                 viewMessageBox(MultiLingualism.MultiLingualism.GetString(typeof(MainForm), "ERROR_SignFailed"));
                 log.Error("Failed to sign: ", ex);
             }
+            return false;
         }
 
         delegate void DelegateViewMessageBox(string message);
@@ -1376,15 +1386,15 @@ namespace com.quateza.offlineclient
                         SigFieldDetails fieldDetails = child.Tag as SigFieldDetails;
                         if (fieldDetails != null && fieldDetails.Signed == false)
                         {
-                            unSaveSigCollection.Remove(fieldDetails);
-
                             string uid = (string)fieldDetails.Raw_Property["UID"];
                             string signerName;
                             if (uid != null)
                                 signerName = uid;
                             else
                                 signerName = frm.SignerName;
-                            SignField(signerName, frm.Signature, frm.Certificate, frm.SigningLocation, frm.SigningReason, fieldDetails, signer);
+                            // A field that failed to sign stays unsaved.
+                            if (SignField(signerName, frm.Signature, frm.Certificate, frm.SigningLocation, frm.SigningReason, fieldDetails, signer))
+                                unSaveSigCollection.Remove(fieldDetails);
                         }
                     }
                 }
@@ -1401,8 +1411,8 @@ namespace com.quateza.offlineclient
                                 signerName = uid;
                             else
                                 signerName = frm.SignerName;
-                            SignField(signerName, frm.Signature, frm.Certificate, frm.SigningLocation, frm.SigningReason, fieldDetails, signer);
-                            unSaveSigCollection.Remove((SigFieldDetails)selectedNode.Tag);
+                            if (SignField(signerName, frm.Signature, frm.Certificate, frm.SigningLocation, frm.SigningReason, fieldDetails, signer))
+                                unSaveSigCollection.Remove((SigFieldDetails)selectedNode.Tag);
                         }
                     }
                 }

@@ -160,9 +160,9 @@ namespace com.quateza.offlineclient {
 			}
 			else
 			{
-				// With no method on the field, a configured default is selected and locked;
-				// otherwise biometric is preselected and the user may change it.
-				if (Program.CONFIG.configValues.defaultSigningMethod != null && !Program.CONFIG.configValues.defaultSigningMethod.Equals(string.Empty))
+				// With no method on the field, a configured default other than "Ask" is selected
+				// and locked; otherwise biometric is preselected and the user may change it.
+				if (Program.CONFIG.configValues.defaultSigningMethod != null && !Program.CONFIG.configValues.defaultSigningMethod.Equals(string.Empty) && !Program.CONFIG.configValues.defaultSigningMethod.Equals("Ask"))
 				{
 					ComboBoxNameMapping.SetComboBoxSelection(comboBoxMethod, DataTypes.SignMethod.GetSignMethod((object)Program.CONFIG.configValues.defaultSigningMethod));
 					comboBoxMethod.Enabled = false;

@@ -15,7 +15,7 @@ namespace AxSIGCTRLLib
     {
         private const int PEN_DOWN = 255;
         private const int PEN_UP = 0;
-        // As many samples as Pelleren.BitBuffer.Pack holds: 2 + 7 bytes a sample in 10,240 bytes of 7 bits.
+        // Like a pad's memory, the stand-in keeps a fixed number of samples.
         private const int MAX_SAMPLES = 1279;
 
         private readonly List<Packet> samples = new List<Packet>();
