@@ -44,7 +44,7 @@ namespace Tests
             Assert.Equal("1.7.0.0", last.Version);
             Assert.Equal(UpdateLevel.Critical, last.UpdateLevel);
             Assert.Equal("http://updates.example/soc/1.7.0.0", last.DownloadLink);
-            Assert.Equal("Security update", last.UpdateMessages[0].Message);
+            Assert.Equal("Security & stability update", last.UpdateMessages[0].Message);
 
             Assert.Empty(client.CheckForUpdate(new StringCl("SOC"), new StringCl("1.7.0.0")).AvailableUpdates);
         }
@@ -107,7 +107,7 @@ namespace Tests
             both.DebitResult = new DebitResultCl(true, 1m, 9m, "T1");
             TimeStampAndDebitCl bothBack = RoundTrip<TimeStampAndDebitCl>(both);
             Assert.Equal(7, bothBack.TimeStampRequest.nonce);
-            Assert.Equal("1", bothBack.Debit.DebitInformation);
+            Assert.Equal("<ink>1</ink>", bothBack.Debit.DebitInformation);
             Assert.Equal("granted", bothBack.TimeStampResponse.status.statusString);
             Assert.Equal("T1", bothBack.DebitResult.TransactionID);
 
@@ -151,6 +151,29 @@ namespace Tests
             Assert.Equal(CommLayerErrorCodes.CommLayer_InvalidPIN, pin.ErrorCode);
             Assert.Equal(3, pin.WrongPinTrialsSinceLastValid);
             Assert.True(pin.AccountPinTimeLocked);
+            // The lock ends at one time, however often it is asked.
+            DateTime until = pin.AccountPinTimeLockedUntilClientTime;
+            System.Threading.Thread.Sleep(20);
+            Assert.Equal(until, pin.AccountPinTimeLockedUntilClientTime);
+
+            // A response's message is the same through the base type.
+            CommLayerException asBase = RoundTrip<CommLayerResponseEx>(new CommLayerResponseEx("not served", CommLayerErrorCodes.CommLayer_NotImplemented));
+            Assert.Equal("not served", asBase.Message);
+
+            // An account's texts, its provider id and its empty document data read back, and write again.
+            AccountInformationCl account = new AccountInformationCl();
+            account.DscMessage = "Ink < 10 & low";
+            account.ExtendedAccountInformation.StampServiceProviderId = "TSP-1";
+            AccountInformationCl accountBack = RoundTrip<AccountInformationCl>(RoundTrip<AccountInformationCl>(account));
+            Assert.Equal("Ink < 10 & low", accountBack.DscMessage);
+            Assert.Equal("TSP-1", accountBack.ExtendedAccountInformation.StampServiceProviderId);
+
+            // Time-stamp times are written in the Gregorian calendar whatever the culture.
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("th-TH");
+            string stamp = ACommunicationLayerDataType.DateTimeToTSDateTime(new DateTime(2024, 1, 31, 23, 59, 59));
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            Assert.Equal("20240131235959", stamp);
         }
     }
 }

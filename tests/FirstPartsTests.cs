@@ -59,6 +59,11 @@ namespace Tests
             Assert.StartsWith("System.InvalidOperationException: boom", lines[3]);
             Assert.Equal("", lines[lines.Length - 1]);
             File.Delete(file);
+
+            // A log file that can't be opened fails the logger's creation, and nothing afterwards.
+            Assert.ThrowsAny<IOException>(() => new Logger(new FileInfo("/no/such/folder/x.log"), false, true, true));
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
         }
     }
 }

@@ -187,6 +187,7 @@ namespace Evmelix.EvmelixSealPrinter.Multilingualism
             System.Collections.IEnumerator enumerFa = fa.GetEnumerator();
             while(enumerFa.MoveNext()) 
             {
+                XmlTextReader tr = null;
                 try
                 {
                     Hashtable ht = new Hashtable(1000);
@@ -197,7 +198,7 @@ namespace Evmelix.EvmelixSealPrinter.Multilingualism
 
                     //Read file into XMLTextReader for SAX parsing in order to find documenttype and root node
                     System.Console.WriteLine("Reading file {0} ...", fi.FullName);
-                    XmlTextReader tr = new XmlTextReader(fi.FullName);
+                    tr = new XmlTextReader(fi.FullName);
                     // External entities and DTDs are not fetched while reading language files.
                     tr.XmlResolver = null;
 
@@ -218,7 +219,8 @@ namespace Evmelix.EvmelixSealPrinter.Multilingualism
                         if (lang==null || lang =="")
                         {//language not set = error thrown anyways 
                             // A missing iso code is not checked; an absent attribute gives null,
-                            // which makes the reverse-map Add below throw and skip the file.
+                            // which makes the reverse-map Add below throw and skip the file before
+                            // the language is registered anywhere.
                             throw new System.Xml.XmlException(errorMsg, null);
                         } 
                     }
@@ -245,16 +247,17 @@ namespace Evmelix.EvmelixSealPrinter.Multilingualism
                     traverseTree(xmlDoc.DocumentElement, ht);
 
                     //add hashtable for this language to all other languages hashtables
+                    mappingIsoCodeToLanguage.Add(langIsoCode, lang);
                     languages.Add(lang, ht);
                     mappingLanguageToIsoCode.Add(lang, langIsoCode);
-                    mappingIsoCodeToLanguage.Add(langIsoCode, lang);
 
-                    // Not reached when loading throws, so a reader opened for a failing file is
-                    // left open.
                     tr.Close();
                 }
                 catch (Exception e)  
                 {
+                    // The reader of a file that fails is closed as well.
+                    if (tr != null)
+                        tr.Close();
                     System.Console.WriteLine(e.Message);
                     System.Console.WriteLine(e.StackTrace);
                 }           

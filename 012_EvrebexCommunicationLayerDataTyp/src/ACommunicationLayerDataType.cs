@@ -136,8 +136,8 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		public static string DateTimeToTSDateTime(System.DateTime datetime)
 		{
 			// The format has no zone marker and no fraction, so sub-second precision and the
-			// DateTime kind are lost on a round trip.
-			string s = datetime.ToString("yyyyMMddHHmmss");
+			// DateTime kind are lost on a round trip. The year is Gregorian whatever the culture.
+			string s = datetime.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
 			return s;
 
 		}

@@ -208,9 +208,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 			if (this.DscMessage != null)
 			{
 				XmlElement DscMessageNode = xmldoc.CreateElement("DscMessage");
-				// InnerXml parses the message as markup, so text holding '<' or '&' that is not
-				// well-formed XML throws here, unlike the InnerText fields.
-				DscMessageNode.InnerXml = this.DscMessage;
+				DscMessageNode.InnerText = this.DscMessage;
 				root.AppendChild(DscMessageNode);
 			}
 
@@ -385,7 +383,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 					case 0:
 						// The string setters ignore "", so an empty element leaves these fields
 						// null, while the fields assigned directly below take the empty string.
-						ui.DscMessage = node.InnerXml;
+						ui.DscMessage = node.InnerText;
 						break;
 					case 1:
 						ui.TsVersion = node.InnerText;
@@ -403,16 +401,16 @@ namespace Evrebex.CommunicationLayer.DataTypes
 						ui.ShopInfo = node.InnerText;
 						break;
 					case 6:
-						// The nested deserializer returns null for an element without children,
-						// which replaces the default instance and makes a later SerializeToXml
-						// throw.
+						// The nested deserializer returns null for an element without children.
+						// Levels 2 and 3 always write children; an empty level 4 keeps the default
+						// instance, so a later SerializeToXml still works.
 						ui._detLevel2Info = DetailLevel2Info.DeserializeFromXml(node, version);
 						break;
 					case 7:
 						ui._detLevel3Info = DetailLevel3Info.DeserializeFromXml(node, version);
 						break;
 					case 8:
-						ui._detLevel4Info = DetailLevel4Info.DeserializeFromXml(node, version);
+						ui._detLevel4Info = DetailLevel4Info.DeserializeFromXml(node, version) ?? ui._detLevel4Info;
 						break;
 					case 9:
 						// Trim lets whitespace around the number pass; XmlConvert then reads it
@@ -645,6 +643,11 @@ namespace Evrebex.CommunicationLayer.DataTypes
 
 
 			private int _pinRetryCount = 0;
+
+			/// <summary>
+			/// When this object was made, i.e. when the reply arrived; the lock time counts from here.
+			/// </summary>
+			private DateTime _created = DateTime.Now;
 			#endregion
 
 			/// <summary>
@@ -699,7 +702,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 				get
 				{
 					if (AccountPinTimeLocked)
-						return DateTime.Now.AddTicks(_pinTimeoutTicks);
+						return _created.AddTicks(_pinTimeoutTicks);
 					else
 						return DateTime.MinValue;
 				}

@@ -11,7 +11,8 @@ namespace Evrebex.CommunicationLayer.DataTypes
 	{
 		#region SERIALIZATION
 		/// <summary>
-		/// Error reply with a text message. The derived exception types hide its members with new.
+		/// Error reply with a text message. The derived exception types hide its constants and
+		/// methods with new, and override Message.
 		/// </summary>
 		public const string SERIALIZATION_ROOTNAME= "CommLayerException";
 		#endregion SERIALIZATION
@@ -33,7 +34,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		{
 		}
 
-		public string Message
+		public virtual string Message
 		{
 			get
 			{

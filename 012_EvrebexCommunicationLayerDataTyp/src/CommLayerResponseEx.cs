@@ -18,8 +18,8 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		#endregion SERIALIZATION
 
 		/// <summary>
-		/// This field is separate from the base message. The base Message stays at its default, and
-		/// base-typed references read that value instead.
+		/// This field is separate from the base message; Message overrides the base property, so
+		/// base-typed references read it too.
 		/// </summary>
 		private string _message = "got no exception message";
 		private CommLayerErrorCodes _errCode = CommLayerErrorCodes.Undefined;
@@ -39,10 +39,9 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		}
 
 		/// <summary>
-		/// This Message hides the base property rather than overriding it. Which value a caller
-		/// gets depends on the static type of the reference.
+		/// This Message overrides the base property, whatever the type of the reference.
 		/// </summary>
-		public new string Message
+		public override string Message
 		{
 			get
 			{

@@ -19,8 +19,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		#endregion SERIALIZATION
 
 		/// <summary>
-		/// This field hides the base message, so the base CommLayerException.Message keeps its
-		/// default value.
+		/// This field stands in for the base message, whose own field keeps its default value.
 		/// </summary>
 		private string _message = "got no exception message";
 		private CommLayerErrorCodes _errCode = CommLayerErrorCodes.Undefined;
@@ -41,10 +40,9 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		}
 
 		/// <summary>
-		/// This hides the base property. The value returned depends on the declared type of the
-		/// reference.
+		/// This overrides the base property, whatever the declared type of the reference.
 		/// </summary>
-		public new string Message
+		public override string Message
 		{
 			get
 			{

@@ -20,6 +20,8 @@ namespace Evrebex.CommunicationLayer.DataTypes
 
 		private TimeSpan _pinTimeLockedFor = TimeSpan.Zero;
 		private int _WrongPinTrialsSinceLastValid = 0;
+		// When this object was made, i.e. when the reply arrived; the lock time counts from here.
+		private DateTime _created = DateTime.Now;
 
 		public CommLayerWrongPinEx() : base() { }
 		public CommLayerWrongPinEx(string message) : base(message) { }
@@ -50,10 +52,9 @@ namespace Evrebex.CommunicationLayer.DataTypes
 			{
 				if (this.AccountPinTimeLocked)
 				{
-					// The deadline is rebuilt from the client's clock at each read, so it moves
-					// forward with every call. For example, a 5-minute lock read at 10:00 gives
-					// 10:05.
-					return DateTime.Now.Add(this._pinTimeLockedFor);
+					// The deadline counts from the reply's arrival. For example, a 5-minute lock
+					// that arrived at 10:00 gives 10:05, whenever it is read.
+					return _created.Add(this._pinTimeLockedFor);
 				}
 				// MinValue stands for not locked.
 				return DateTime.MinValue;

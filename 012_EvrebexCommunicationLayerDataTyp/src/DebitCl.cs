@@ -97,10 +97,8 @@ namespace Evrebex.CommunicationLayer.DataTypes
             if (_DebitInfo != null)
             {
                 XmlElement DebitInfo = doc.CreateElement("DebitInformation");     
-                // Set as InnerXml, so the debit text is inserted as markup. It must be a
-                // well-formed XML fragment, or XmlDocument throws an XmlException. The reader
-                // below takes it back with InnerText, which returns only the text content.
-                DebitInfo.InnerXml = _DebitInfo;
+                // Set as text, which the reader below takes back with InnerText.
+                DebitInfo.InnerText = _DebitInfo;
                 ret.AppendChild(DebitInfo);
             }
 

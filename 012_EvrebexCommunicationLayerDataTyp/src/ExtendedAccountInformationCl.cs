@@ -270,8 +270,9 @@ namespace Evrebex.CommunicationLayer.DataTypes
             string myNodeName = node.Name.ToLower();
             switch(myNodeName)
             {
-                // There is no case for "stampserviceproviderid", so that element is skipped when
-                // read back and the property stays null.
+                case "stampserviceproviderid":
+                    ui._StampServiceProviderId = node.InnerText;
+                    break;
                 case "transactioncode":
                     ui._TransactionCode = node.InnerText;
                     break;

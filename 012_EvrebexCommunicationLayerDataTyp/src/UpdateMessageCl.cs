@@ -46,15 +46,13 @@ namespace Evrebex.CommunicationLayer.DataTypes
 			if (_languageShortISO != null)
 			{
 				node = doc.CreateElement("LanguageShortISO");
-				// InnerXml parses the value as markup, so it must be a well-formed XML fragment or
-				// this throws. For example, "a < b" fails.
-				node.InnerXml = _languageShortISO;
+				node.InnerText = _languageShortISO;
 				root.AppendChild(node);
 			}
 			if (_message != null)
 			{
 				node = doc.CreateElement("Message");
-				node.InnerXml = _message;
+				node.InnerText = _message;
 				root.AppendChild(node);
 			}
 			
@@ -73,8 +71,6 @@ namespace Evrebex.CommunicationLayer.DataTypes
 					res._languageShortISO = node.InnerText;
 					break;
 				case "message":
-					// Read back as InnerText, so any markup written through InnerXml arrives as
-					// plain text only.
 					res._message = node.InnerText;
 					break;
 			}

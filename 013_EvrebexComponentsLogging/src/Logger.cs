@@ -97,11 +97,11 @@ namespace Evrebex.Components.Logging
 
         /// <summary>
         /// Closes the writer if close was not called; the writer only exists when logging was
-        /// enabled.
+        /// enabled and the log file could be opened.
         /// </summary>
         ~Logger()
         {
-            if(Logging)
+            if(Logging && lftw != null)
             {
                 lftw.Close();
             }
