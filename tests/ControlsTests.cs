@@ -19,7 +19,6 @@ namespace Tests
             form.ClientSize = new Size(660, 500);
             PDFControl control = new PDFControl();
             control.Dock = DockStyle.Fill;
-            control.OnTrackerMove += delegate { };
             form.Controls.Add(control);
             form.Show();
             control.FileName = file;
@@ -67,7 +66,8 @@ namespace Tests
             Assert.Equal(control.ClientSize.Height, ClientHarness.Part<Panel>(control, "controlsPanel").Bottom);
             Assert.Equal(first.Bottom + 1, second.Top);
 
-            // A page without a host that listens takes clicks; a closed view closes its pages.
+            // Pages and a view without a host that listens take clicks; a closed view closes its pages.
+            ClientHarness.Mouse(first, "OnMouseDown", 5, 5);
             PDFPageControl lone = new PDFPageControl(FPDFView.FPDF_LoadDocument(file, null), 0);
             ClientHarness.Mouse(lone, "OnMouseDown", 5, 5);
             ClientHarness.Mouse(lone, "OnMouseDoubleClick", 5, 5);

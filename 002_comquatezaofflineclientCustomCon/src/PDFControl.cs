@@ -409,7 +409,8 @@ namespace com.quateza.offlineclient.CustomControls
             {
                 KillTracker();
                 // notifies the mainwindow that a user clicked on a signature box inside the pdf document.                
-                OnSignatureBoxSelected(this, new EventArgs<SigFieldDetails>(null));
+                if (OnSignatureBoxSelected != null)
+                    OnSignatureBoxSelected(this, new EventArgs<SigFieldDetails>(null));
                 return;
             }
 
@@ -423,7 +424,8 @@ namespace com.quateza.offlineclient.CustomControls
                 KillTracker();
             }
 
-            OnSignatureBoxSelected(this, new EventArgs<SigFieldDetails>(e.Value));
+            if (OnSignatureBoxSelected != null)
+                OnSignatureBoxSelected(this, new EventArgs<SigFieldDetails>(e.Value));
 
             // refresh ctrl
             Refresh();
@@ -595,7 +597,8 @@ namespace com.quateza.offlineclient.CustomControls
             SigFieldDetails sf = rt.Tag as SigFieldDetails;
             
             // activate signing
-            OnSigFieldClicked(this, new EventArgs<SigFieldDetails>(sf));
+            if (OnSigFieldClicked != null)
+                OnSigFieldClicked(this, new EventArgs<SigFieldDetails>(sf));
 
             // The tracker is removed after signing starts, so the next selection begins with a
             // fresh tracker.
@@ -606,7 +609,8 @@ namespace com.quateza.offlineclient.CustomControls
 		{
 			RectTracker rt = sender as RectTracker;
             SnapSignatureBoxToTracker(rt);
-			OnTrackerMove (sender, System.EventArgs.Empty);
+			if (OnTrackerMove != null)
+				OnTrackerMove (sender, System.EventArgs.Empty);
             pdfPositioningPanel.Invalidate();
 		}
         

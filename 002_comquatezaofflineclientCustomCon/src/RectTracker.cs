@@ -130,8 +130,8 @@ namespace com.quateza.offlineclient.CustomControls
             Point pt = this.Parent.PointToClient(Cursor.Position);
             if (this.Bounds.Contains(pt))
             {
-                // Raised without a null check, so a double-click with no subscriber throws.
-                TrackerDoubleClick(this, e);
+                if (TrackerDoubleClick != null)
+                    TrackerDoubleClick(this, e);
             }
         
         }
@@ -226,8 +226,8 @@ namespace com.quateza.offlineclient.CustomControls
                 // Converts the client-relative position through screen space into parent
                 // coordinates to place the control.
                 this.Location = this.Parent.PointToClient(this.PointToScreen(draggingRectangle.Location));
-                // Raised without a null check, so dragging with no subscriber throws.
-                TrackerMoving(this, EventArgs.Empty);
+                if (TrackerMoving != null)
+                    TrackerMoving(this, EventArgs.Empty);
             }
         }
         private void RectTracker_MouseUp(object sender, MouseEventArgs e)

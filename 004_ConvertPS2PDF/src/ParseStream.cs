@@ -322,7 +322,7 @@ namespace ConvertPS2PDF
 			{
 				if (searchFor.Length > searchIn.Length) 
 				{
-					return 0;
+					return -1;
 				}
 				
 				for (int offset = nStartOffset; offset <= searchIn.Length - searchFor.Length; ++offset)
