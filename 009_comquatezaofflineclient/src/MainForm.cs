@@ -854,8 +854,6 @@ namespace com.quateza.offlineclient
 
             PenPDFLib.PDFSigner signer = new PenPDFLib.PDFSigner(arg.pdfFile);
 
-            unSaveSigCollection.Remove(arg.fd);
-
             // A UID stored in the field takes precedence over the name typed in the sign dialog.
             string uid = (string)arg.fd.Raw_Property["UID"];
             string signerName;
@@ -864,9 +862,13 @@ namespace com.quateza.offlineclient
             else
                 signerName = arg.form.SignerName;
 
-            // Only a signed field is handed on to be marked as saved; a failed one stays unsaved.
+            // Only a signed field leaves the unsaved list and is handed on to be marked as saved;
+            // a failed one stays unsaved.
             if (SignField(signerName, arg.form.Signature, arg.form.Certificate, arg.form.SigningLocation, arg.form.SigningReason, arg.fd, signer))
+            {
+                unSaveSigCollection.Remove(arg.fd);
                 e.Result = arg;
+            }
         }
 
         private bool SignField(string uid, Pelleren.Signature Signature, X509Certificate2 Certificate, string SigningLocation, string SigningReason, SigFieldDetails fd, PenPDFLib.PDFSigner signer)
