@@ -101,7 +101,7 @@ namespace Tests
 
         private static X509Certificate2 LoadStorageCertificate()
         {
-            string p7b = Path.GetFullPath(Path.Combine(TestUtil.BinDir, "../../../009_comquatezaofflineclient/Resources/biometric_storage.p7b"));
+            string p7b = Path.GetFullPath(Path.Combine(TestUtil.BinDir, "../../../com.quateza.offlineclient/Resources/biometric_storage.p7b"));
             return com.quateza.offlineclient.Utils.Utils.ExtractCertsFromP7B(File.ReadAllBytes(p7b))[1];
         }
 
