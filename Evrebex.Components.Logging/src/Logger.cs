@@ -17,7 +17,7 @@ namespace Evrebex.Components.Logging
         private bool _logging;
         private bool _logDateTime				= true;
         private FileInfo logfile;
-        private StreamWriter lftw;
+        private StreamWriter logFileWriter;
 
         public bool Logging
         {
@@ -84,10 +84,10 @@ namespace Evrebex.Components.Logging
                 this.logfile = logfile;
                 // The writer stays open for the logger's lifetime, so the file is held open until
                 // close or finalization; false truncates existing contents here.
-                this.lftw = new StreamWriter(this.logfile.FullName, appendToExistingLogFile, Encoding.UTF8);
+                this.logFileWriter = new StreamWriter(this.logfile.FullName, appendToExistingLogFile, Encoding.UTF8);
                 // Each line reaches disk as soon as it is written, so entries survive a crash
                 // between calls.
-                lftw.AutoFlush = true; 
+                logFileWriter.AutoFlush = true; 
                 // Only set when logging is enabled; otherwise the getters report the field
                 // defaults, true for both flags.
                 _logDateTime = logDateAndTime;
@@ -101,9 +101,9 @@ namespace Evrebex.Components.Logging
         /// </summary>
         ~Logger()
         {
-            if(Logging && lftw != null)
+            if(Logging && logFileWriter != null)
             {
-                lftw.Close();
+                logFileWriter.Close();
             }
         }
 
@@ -116,7 +116,7 @@ namespace Evrebex.Components.Logging
             // Logging stays true after closing, so later log calls write to a closed writer.
             if(Logging)
             {
-                lftw.Close();
+                logFileWriter.Close();
             }			
         }
 
@@ -129,11 +129,11 @@ namespace Evrebex.Components.Logging
             {
                 if(LogDateAndTime)
                 {
-                    lftw.WriteLine(DateTime.Now.ToString(DATEFORMAT_STRING) + "\t" + textToLog);
+                    logFileWriter.WriteLine(DateTime.Now.ToString(DATEFORMAT_STRING) + "\t" + textToLog);
                 }
                 else
                 {
-                    lftw.WriteLine(textToLog);
+                    logFileWriter.WriteLine(textToLog);
                 }
             }
         }
@@ -147,13 +147,13 @@ namespace Evrebex.Components.Logging
             {
                 // The blank lines before and after set each exception apart from surrounding log
                 // lines.
-                lftw.WriteLine();
+                logFileWriter.WriteLine();
                 if(LogDateAndTime){
-                    lftw.WriteLine(DateTime.Now.ToString(DATEFORMAT_STRING) + "\t>> Exception: " + ex.ToString());
+                    logFileWriter.WriteLine(DateTime.Now.ToString(DATEFORMAT_STRING) + "\t>> Exception: " + ex.ToString());
                 }else{
-                    lftw.WriteLine(">> Exception: " + ex.ToString());
+                    logFileWriter.WriteLine(">> Exception: " + ex.ToString());
                 }
-                lftw.WriteLine();
+                logFileWriter.WriteLine();
             }
         }
 
@@ -164,17 +164,17 @@ namespace Evrebex.Components.Logging
         {
             if(Logging)
             {
-                lftw.WriteLine();
+                logFileWriter.WriteLine();
                 if(LogDateAndTime){
-                    lftw.WriteLine(DateTime.Now.ToString(DATEFORMAT_STRING) + "\t>> Exception: " + additionalText);
+                    logFileWriter.WriteLine(DateTime.Now.ToString(DATEFORMAT_STRING) + "\t>> Exception: " + additionalText);
                     // The exception goes on its own lines, so only the first line carries the
                     // timestamp.
-                    lftw.WriteLine(ex.ToString());
+                    logFileWriter.WriteLine(ex.ToString());
                 }else{
-                    lftw.WriteLine(">> Exception: " + additionalText);
-                    lftw.WriteLine(ex.ToString());
+                    logFileWriter.WriteLine(">> Exception: " + additionalText);
+                    logFileWriter.WriteLine(ex.ToString());
                 }
-                lftw.WriteLine();
+                logFileWriter.WriteLine();
             }
         }
 
