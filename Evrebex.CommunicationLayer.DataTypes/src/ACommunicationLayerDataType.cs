@@ -88,8 +88,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 			// UTF-16 bytes are encoded, so the Base64 text is about twice as long as UTF-8 would
 			// give, and Base64StringToString must decode with the same encoding.
 			byte[] data = System.Text.Encoding.Unicode.GetBytes(clearString);
-			string result = Convert.ToBase64String(data);
-			return result;
+			return Convert.ToBase64String(data);
 		}
 
 		/// <summary>
@@ -101,8 +100,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 			if (base64String != null)
 			{
 				data = Convert.FromBase64String(base64String);
-				string result = System.Text.Encoding.Unicode.GetString(data);
-				return result;
+				return System.Text.Encoding.Unicode.GetString(data);
 			}
 			else
 				return "";
@@ -137,8 +135,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		{
 			// The format has no zone marker and no fraction, so sub-second precision and the
 			// DateTime kind are lost on a round trip. The year is Gregorian whatever the culture.
-			string s = datetime.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
-			return s;
+			return datetime.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
 
 		}
 
@@ -152,8 +149,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		{
 			// The input must match yyyyMMddHHmmss exactly, 14 digits with no separators, or a
 			// FormatException is thrown; "20240131235959" parses to 31 January 2024, 23:59:59.
-			DateTime d = System.DateTime.ParseExact(sDateTime,"yyyyMMddHHmmss",_cultureInfo);
-			return d;
+			return System.DateTime.ParseExact(sDateTime,"yyyyMMddHHmmss",_cultureInfo);
 		}
 
 		/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
-using System.Collections;
 using System.Reflection;
 
 namespace Evrebex.CommunicationLayer.DataTypes
@@ -352,109 +351,82 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		{
 			// Element names are matched in lower case, so the match ignores case; unknown elements
 			// are ignored.
-			Hashtable h = new Hashtable(40, 0.5F);
-			h.Add("dscmessage", 0);
-			h.Add("tsversion", 1);
-			h.Add("dsc3sdkversion", 2);
-			h.Add("productcode", 3);
-			h.Add("shoplink", 4);
-			h.Add("shopinfo", 5);
-			h.Add("detaillevel2info", 6);
-			h.Add("detaillevel3info", 7);
-			h.Add("detaillevel4info", 8);
-			h.Add("inkstatus", 9);
-			h.Add("username", 10);
-			h.Add("jobtitle", 11);
-			h.Add("extendedaccountinformation", 12);
-			h.Add("organizationname", 13);
-			h.Add("orgguid", 14);
-			h.Add("email", 15);
-			h.Add("shoplinkdisplayed", 16);
-			h.Add("isorganisationink", 17);
-			h.Add("trustcentercode", 18);
-			h.Add("accountrevokelink", 19);
-
-			string nnl = node.Name.ToLower();
-			object o = h[nnl];
-			if (o != null)
+			switch (node.Name.ToLower())
 			{
-				switch ((int)o)
-				{
-					case 0:
-						// The string setters ignore "", so an empty element leaves these fields
-						// null, while the fields assigned directly below take the empty string.
-						ui.DscMessage = node.InnerText;
-						break;
-					case 1:
-						ui.TsVersion = node.InnerText;
-						break;
-					case 2:
-						ui.Dsc3SdkVersion = node.InnerText;
-						break;
-					case 3:
-						ui.ProductCode = node.InnerText;
-						break;
-					case 4:
-						ui.ShopLink = Base64StringToString(node.InnerText);
-						break;
-					case 5:
-						ui.ShopInfo = node.InnerText;
-						break;
-					case 6:
-						// The nested deserializer returns null for an element without children.
-						// Levels 2 and 3 always write children; an empty level 4 keeps the default
-						// instance, so a later SerializeToXml still works.
-						ui._detLevel2Info = DetailLevel2Info.DeserializeFromXml(node, version);
-						break;
-					case 7:
-						ui._detLevel3Info = DetailLevel3Info.DeserializeFromXml(node, version);
-						break;
-					case 8:
-						ui._detLevel4Info = DetailLevel4Info.DeserializeFromXml(node, version) ?? ui._detLevel4Info;
-						break;
-					case 9:
-						// Trim lets whitespace around the number pass; XmlConvert then reads it
-						// with a dot as decimal separator whatever the culture.
-						ui._inkStatus = AccountInformationCl.XmlStringToDouble(node.InnerText.Trim());
-						break;
-					case 10:
-						ui._UserName = node.InnerText;
-						break;
-					case 11:
-						ui._JobTitle = node.InnerText;
-						break;
-					case 12:
-						ui._ExtendedAccountInformation = ExtendedAccountInformationCl.DeserializeFromXml(node, version);
-						break;
+				case "dscmessage":
+					// The string setters ignore "", so an empty element leaves these fields
+					// null, while the fields assigned directly below take the empty string.
+					ui.DscMessage = node.InnerText;
+					break;
+				case "tsversion":
+					ui.TsVersion = node.InnerText;
+					break;
+				case "dsc3sdkversion":
+					ui.Dsc3SdkVersion = node.InnerText;
+					break;
+				case "productcode":
+					ui.ProductCode = node.InnerText;
+					break;
+				case "shoplink":
+					ui.ShopLink = Base64StringToString(node.InnerText);
+					break;
+				case "shopinfo":
+					ui.ShopInfo = node.InnerText;
+					break;
+				case "detaillevel2info":
+					// The nested deserializer returns null for an element without children.
+					// Levels 2 and 3 always write children; an empty level 4 keeps the default
+					// instance, so a later SerializeToXml still works.
+					ui._detLevel2Info = DetailLevel2Info.DeserializeFromXml(node, version);
+					break;
+				case "detaillevel3info":
+					ui._detLevel3Info = DetailLevel3Info.DeserializeFromXml(node, version);
+					break;
+				case "detaillevel4info":
+					ui._detLevel4Info = DetailLevel4Info.DeserializeFromXml(node, version) ?? ui._detLevel4Info;
+					break;
+				case "inkstatus":
+					// Trim lets whitespace around the number pass; XmlConvert then reads it
+					// with a dot as decimal separator whatever the culture.
+					ui._inkStatus = AccountInformationCl.XmlStringToDouble(node.InnerText.Trim());
+					break;
+				case "username":
+					ui._UserName = node.InnerText;
+					break;
+				case "jobtitle":
+					ui._JobTitle = node.InnerText;
+					break;
+				case "extendedaccountinformation":
+					ui._ExtendedAccountInformation = ExtendedAccountInformationCl.DeserializeFromXml(node, version);
+					break;
 
-					case 13:
-						ui._organizationName = node.InnerText;
-						break;
+				case "organizationname":
+					ui._organizationName = node.InnerText;
+					break;
 
-					case 14:
-						ui._orgGUID = node.InnerText;
-						break;
+				case "orgguid":
+					ui._orgGUID = node.InnerText;
+					break;
 
-					case 15:
-						ui._email = node.InnerText;
-						break;
+				case "email":
+					ui._email = node.InnerText;
+					break;
 
-					case 16:
-						ui._shopLinkDisplayed = Base64StringToString(node.InnerText);
-						break;
+				case "shoplinkdisplayed":
+					ui._shopLinkDisplayed = Base64StringToString(node.InnerText);
+					break;
 
-					case 17:
-						ui._isOrganisationInk = AccountInformationCl.XmlStringToBoolan(node.InnerText);
-						break;
+				case "isorganisationink":
+					ui._isOrganisationInk = AccountInformationCl.XmlStringToBoolan(node.InnerText);
+					break;
 
-					case 18:
-						ui._trustCenterCode = node.InnerText;
-						break;
+				case "trustcentercode":
+					ui._trustCenterCode = node.InnerText;
+					break;
 
-					case 19:
-						ui._accountRevokeLink = Base64StringToString(node.InnerText);
-						break;
-				}
+				case "accountrevokelink":
+					ui._accountRevokeLink = Base64StringToString(node.InnerText);
+					break;
 			}
 		}
 
@@ -479,7 +451,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 				return ui;
 			}
 			else
-				return (AccountInformationCl)null;
+				return null;
 		}
 
 
@@ -578,8 +550,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 							AccountInformationCl.DetailLevel2Info ui,
 							string version)
 			{
-				string nnl = node.Name.ToLower();
-				switch (nnl)
+				switch (node.Name.ToLower())
 				{
 					case "companyname":
 						ui._companyName = node.InnerText;
@@ -616,7 +587,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 					return ui;
 				}
 				else
-					return (DetailLevel2Info)null;
+					return null;
 			}
 #endregion
 	
@@ -763,8 +734,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 							AccountInformationCl.DetailLevel3Info ui,
 							string version)
 			{
-				string nnl = node.Name.ToLower();
-				switch (nnl)
+				switch (node.Name.ToLower())
 				{
 					case "pseudonym":
 						ui._pseudonym = node.InnerText;
@@ -807,7 +777,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 					return ui;
 				}
 				else
-					return (DetailLevel3Info)null;
+					return null;
 			}
 		}
 		#endregion //level3info
@@ -873,8 +843,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 							AccountInformationCl.DetailLevel4Info ui,
 							string version)
 			{
-				string nnl = node.Name.ToLower();
-				switch (nnl)
+				switch (node.Name.ToLower())
 				{
 					case "authenticationdocumentid":
 						ui._authenticationDocumentId = node.InnerText;
@@ -903,7 +872,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 					return ui;
 				}
 				else
-					return (DetailLevel4Info)null;
+					return null;
 			}
 		}
 		#endregion //level4info

@@ -118,8 +118,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
         {
             // Child names are lowercased first, so element names match in any letter case. Unknown
             // children are ignored.
-            string myNodeName = node.Name.ToLower();
-            switch(myNodeName)
+            switch(node.Name.ToLower())
             {
                 case "userinfo":
                     dcl._UserInfo = UserInformation.DeserializeFromXml(node, version);  

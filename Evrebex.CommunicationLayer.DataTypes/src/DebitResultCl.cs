@@ -122,8 +122,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 
         protected static void PerformXmlAnalyzation(XmlNode node, DebitResultCl res, string version)
         {
-            string myNodeName = node.Name.ToLower();
-            switch(myNodeName)
+            switch(node.Name.ToLower())
             {
                 case "debitsuccessful":
                     // XmlConvert.ToBoolean accepts only "true", "false", "1" or "0", with

@@ -80,8 +80,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 
         protected static void PerformXmlAnalyzation(XmlNode node, DocumentCl ui, string version)
         {
-            string myNodeName = node.Name.ToLower();
-            switch(myNodeName)
+            switch(node.Name.ToLower())
             {
                 case "documentstream":
                     ui._Document = XmlStringToBArray(node.InnerText);

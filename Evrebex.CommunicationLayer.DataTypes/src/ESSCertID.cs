@@ -61,8 +61,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 
 		protected static void PerformXmlAnalyzation(XmlNode node, ESSCertID aCommData, string version)
 		{
-			string myNodeName = node.Name.ToLower();
-			switch(myNodeName)
+			switch(node.Name.ToLower())
 			{
 				case "issuerserial":
 					aCommData.issuerSerial=IssuerSerial.DeserializeFromXml(node, version);  

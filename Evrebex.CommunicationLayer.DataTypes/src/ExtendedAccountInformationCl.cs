@@ -267,8 +267,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 
         protected static void PerformXmlAnalyzation(XmlNode node, ExtendedAccountInformationCl ui, string version)
         {
-            string myNodeName = node.Name.ToLower();
-            switch(myNodeName)
+            switch(node.Name.ToLower())
             {
                 case "stampserviceproviderid":
                     ui._StampServiceProviderId = node.InnerText;

@@ -76,8 +76,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 
         protected static void PerformXmlAnalyzation(XmlNode node, GraphicsCl ui, string version)
         {
-            string myNodeName = node.Name.ToLower();
-            switch(myNodeName)
+            switch(node.Name.ToLower())
             {
                 case "graphic":
                     // If OneGraphicCl.DeserializeFromXml returns null, the null is still added to

@@ -37,7 +37,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		public override XmlNode SerializeToXml()
 		{
 			XmlDocument doc = new XmlDocument();
-			XmlElement root = (XmlElement) doc.CreateElement(SERIALIZATION_ROOTNAME);
+			XmlElement root = doc.CreateElement(SERIALIZATION_ROOTNAME);
 			root.SetAttribute(VERSION_ATTR_NAME, Assembly.GetAssembly(GetType()).GetName().Version.ToString());
 
 			// The version field is written as a child element named by VERSION_ATTR_NAME, separate

@@ -65,8 +65,7 @@ namespace Evrebex.CommunicationLayer.DataTypes {
 		protected static void PerformXmlAnalyzation(XmlNode node,TimeStampResponse aCommData,string version){
 			// Child names are compared in lower case, so "PKIStatusInfo" and "pkistatusinfo" both
 			// match; unknown children are ignored.
-			string tempIdentifier = node.Name.ToLower();
-			switch(tempIdentifier)
+			switch(node.Name.ToLower())
 			{
 				case "pkistatusinfo":
 					aCommData.status=PKIStatusInfo.DeserializeFromXml(node,version);

@@ -80,8 +80,7 @@ namespace Evrebex.CommunicationLayer.DataTypes {
 		}
 
 		protected static void PerformXmlAnalyzation(XmlNode node,TimeStampToken aCommData,string version){
-			string tempIdentifier = node.Name.ToLower();
-			switch(tempIdentifier)
+			switch(node.Name.ToLower())
 			{
 				case "idsigneddata":
 					aCommData.contentType=int.Parse(node.InnerText);

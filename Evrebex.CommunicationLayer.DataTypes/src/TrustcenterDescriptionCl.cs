@@ -35,7 +35,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		public override XmlNode SerializeToXml()
 		{
 			XmlDocument doc = new XmlDocument();
-			XmlElement root = (XmlElement) doc.CreateElement(SERIALIZATION_ROOTNAME);
+			XmlElement root = doc.CreateElement(SERIALIZATION_ROOTNAME);
 			root.SetAttribute(VERSION_ATTR_NAME, Assembly.GetAssembly(GetType()).GetName().Version.ToString());
 			
 			// Written as "languageId" but matched in lower case when read, so the casing of the

@@ -36,7 +36,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		public override XmlNode SerializeToXml()
 		{
 			XmlDocument doc = new XmlDocument();
-			XmlElement root = (XmlElement) doc.CreateElement(SERIALIZATION_ROOTNAME);
+			XmlElement root = doc.CreateElement(SERIALIZATION_ROOTNAME);
 			// The version attribute comes from the assembly that contains AvailableUpdateCl.
 			root.SetAttribute(VERSION_ATTR_NAME, Assembly.GetAssembly(new AvailableUpdateCl().GetType()).GetName().Version.ToString());
 			

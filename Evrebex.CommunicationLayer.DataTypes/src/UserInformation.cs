@@ -65,7 +65,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		public override XmlNode SerializeToXml()
 		{
 			XmlDocument doc = new XmlDocument();
-			XmlElement root = (XmlElement) doc.CreateElement(SERIALIZATION_ROOTNAME);
+			XmlElement root = doc.CreateElement(SERIALIZATION_ROOTNAME);
 			root.SetAttribute(VERSION_ATTR_NAME, Assembly.GetAssembly(new UserInformation().GetType()).GetName().Version.ToString());
 
 			XmlElement node = doc.CreateElement("UserName");

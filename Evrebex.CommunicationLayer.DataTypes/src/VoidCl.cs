@@ -18,7 +18,7 @@ namespace Evrebex.CommunicationLayer.DataTypes
 		public override XmlNode SerializeToXml()
 		{
 			XmlDocument doc = new XmlDocument();
-			XmlElement root = (XmlElement) doc.CreateElement(SERIALIZATION_ROOTNAME);
+			XmlElement root = doc.CreateElement(SERIALIZATION_ROOTNAME);
 			root.SetAttribute(VERSION_ATTR_NAME, Assembly.GetAssembly(GetType()).GetName().Version.ToString());
 			
 			// Without this child, DeserializeFromXml would see no child nodes and return null.
