@@ -259,73 +259,69 @@ namespace Evrebex.CommunicationLayer.Clientside
                 throw new Exceptions.CommLayerClientConnectivityException("Error while connecting to the server", exep,
                     CommLayerErrorCodes.ErrorDetectedWhileTryingConnectingToCommunicationLayerServerSide);
             }
+            string responseString = null;
+            // Read the reponse back from the server.
+            try
             {
+                readerToServer = new StreamReader(webResponse.GetResponseStream());
+                responseString = readerToServer.ReadToEnd();
+                // The reader is closed only on success; on failure the response stream is
+                // left open.
+                readerToServer.Close();
+            }
+            catch (System.Exception exc)
+            {
+                readerToServer = null;
+                throw new Exceptions.CommLayerClientConnectivityException(
+                    "Error in getting the responsed stream.",
+                        exc, CommLayerErrorCodes.Undefined);
+            }
+
+            try
+            {
+                // Reuses the document built for the request; LoadXml replaces its content.
+                _xmlDoc.LoadXml(responseString);
+            }
+            catch (System.Exception exc)
+            {
+                throw new CommLayerClientException(
+                    "Error in reading the responsed XML Data.",
+                        exc, CommLayerErrorCodes.Undefined);
+            }
+            // The cast assumes the reply's first child is an element; a leading XML
+            // declaration or comment would make it fail.
+            ACommunicationLayerDataType layerDataType = _serializer.Deserialize(_xmlDoc.FirstChild);
+
+            // Server-side exceptions come back as data and become typed client exceptions.
+            // The most specific checks come first, because the wrong-PIN type is tested
+            // before the account type.
+            if (layerDataType is CommLayerException)
+            {
+                if (layerDataType is CommLayerWrongPinEx)
                 {
-                    string responseString = null;
-                    // Read the reponse back from the server.
-                    try
-                    {
-                        readerToServer = new StreamReader(webResponse.GetResponseStream());
-                        responseString = readerToServer.ReadToEnd();
-                        // The reader is closed only on success; on failure the response stream is
-                        // left open.
-                        readerToServer.Close();
-                    }
-                    catch (System.Exception exc)
-                    {
-                        readerToServer = null;
-                        throw new Exceptions.CommLayerClientConnectivityException(
-                            "Error in getting the responsed stream.",
-                                exc, CommLayerErrorCodes.Undefined);
-                    }
+                    CommLayerWrongPinEx commLayerWrongPinEx = (CommLayerWrongPinEx)layerDataType;
+                    throw new CommLayerClientAccountWrongPinException(commLayerWrongPinEx.Message, commLayerWrongPinEx.ErrorCode, commLayerWrongPinEx.WrongPinTrialsSinceLastValid, commLayerWrongPinEx.AccountPinTimeLocked, commLayerWrongPinEx.AccountPinTimeLockedUntilClientTime);
 
-                    try
-                    {
-                        // Reuses the document built for the request; LoadXml replaces its content.
-                        _xmlDoc.LoadXml(responseString);
-                    }
-                    catch (System.Exception exc)
-                    {
-                        throw new CommLayerClientException(
-                            "Error in reading the responsed XML Data.",
-                                exc, CommLayerErrorCodes.Undefined);
-                    }
-                    // The cast assumes the reply's first child is an element; a leading XML
-                    // declaration or comment would make it fail.
-                    ACommunicationLayerDataType layerDataType = _serializer.Deserialize((XmlElement)_xmlDoc.FirstChild);
-
-                    // Server-side exceptions come back as data and become typed client exceptions.
-                    // The most specific checks come first, because the wrong-PIN type is tested
-                    // before the account type.
-                    if (layerDataType is CommLayerException)
-                    {
-                        if (layerDataType is CommLayerWrongPinEx)
-                        {
-                            CommLayerWrongPinEx commLayerWrongPinEx = (CommLayerWrongPinEx)layerDataType;
-                            throw new CommLayerClientAccountWrongPinException(commLayerWrongPinEx.Message, commLayerWrongPinEx.ErrorCode, commLayerWrongPinEx.WrongPinTrialsSinceLastValid, commLayerWrongPinEx.AccountPinTimeLocked, commLayerWrongPinEx.AccountPinTimeLockedUntilClientTime);
-
-                        }
-                        if (layerDataType is CommLayerWrongAccountEx)
-                        {
-                            CommLayerWrongAccountEx commLayerWrongAccountEx = (CommLayerWrongAccountEx)layerDataType;
-                            throw new CommLayerClientAccountException(commLayerWrongAccountEx.Message, commLayerWrongAccountEx.ErrorCode);
-                        }
-                        if (layerDataType is CommLayerResponseEx)
-                        {
-                            CommLayerResponseEx commLayerResponseEx = (CommLayerResponseEx)layerDataType;
-                            throw new CommLayerClientResponseException(commLayerResponseEx.Message, commLayerResponseEx.ErrorCode);
-                        }
-                        else
-                        {
-                            CommLayerException commLayerException = (CommLayerException)layerDataType;
-                            throw new CommLayerClientException(commLayerException.Message, CommLayerErrorCodes.ErrorInResponseDataXmlRootExpected);
-                        }
-                    }
-                    else
-                    {
-                        return layerDataType;
-                    }
                 }
+                if (layerDataType is CommLayerWrongAccountEx)
+                {
+                    CommLayerWrongAccountEx commLayerWrongAccountEx = (CommLayerWrongAccountEx)layerDataType;
+                    throw new CommLayerClientAccountException(commLayerWrongAccountEx.Message, commLayerWrongAccountEx.ErrorCode);
+                }
+                if (layerDataType is CommLayerResponseEx)
+                {
+                    CommLayerResponseEx commLayerResponseEx = (CommLayerResponseEx)layerDataType;
+                    throw new CommLayerClientResponseException(commLayerResponseEx.Message, commLayerResponseEx.ErrorCode);
+                }
+                else
+                {
+                    CommLayerException commLayerException = (CommLayerException)layerDataType;
+                    throw new CommLayerClientException(commLayerException.Message, CommLayerErrorCodes.ErrorInResponseDataXmlRootExpected);
+                }
+            }
+            else
+            {
+                return layerDataType;
             }
         }
 

@@ -60,14 +60,12 @@ namespace Evrebex.CommunicationLayer.Clientside
         {
             // InkDebit and UnDebit take the same input type and differ only in the operation name
             // sent.
-            DebitResultCl ret = (DebitResultCl)PerformRequest(debit.SerializeToXml(), "InkDebit");
-            return ret;
+            return (DebitResultCl)PerformRequest(debit.SerializeToXml(), "InkDebit");
         }
 
         public DebitResultCl UnDebit(DebitCl debit)
         {
-            DebitResultCl ret = (DebitResultCl)PerformRequest(debit.SerializeToXml(), "UnDebit");
-            return ret;
+            return (DebitResultCl)PerformRequest(debit.SerializeToXml(), "UnDebit");
         }
 
         public DocumentCl VerifyDocument(DocumentCl doc)
