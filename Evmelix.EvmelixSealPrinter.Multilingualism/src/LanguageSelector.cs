@@ -272,25 +272,25 @@ namespace Evmelix.EvmelixSealPrinter.Multilingualism
         {
             if (node != null)
             {
-                XmlNode returnNode = null;
+                XmlNode typeAttribute = null;
                 if (node.Attributes != null)
                 {
                     // Only elements carrying a Type attribute with one of the four known values
                     // become entries; all other elements are only walked through.
-                    returnNode = node.Attributes.GetNamedItem("Type");
-                    if (returnNode != null && returnNode.Value=="Message")
+                    typeAttribute = node.Attributes.GetNamedItem("Type");
+                    if (typeAttribute != null && typeAttribute.Value=="Message")
                     {
                         processNodeMessage(node, ht);                    
                     }
-                    else if (returnNode != null && returnNode.Value=="ControlLabel")
+                    else if (typeAttribute != null && typeAttribute.Value=="ControlLabel")
                     {
                         processNodeControlLabel(node, ht);
                     }
-                    else if (returnNode != null && returnNode.Value=="List")
+                    else if (typeAttribute != null && typeAttribute.Value=="List")
                     {
                         processNodeList(node, ht);
                     }
-                    else if (returnNode != null && returnNode.Value=="FileName")
+                    else if (typeAttribute != null && typeAttribute.Value=="FileName")
                     {
                         processNodeFileName(node, ht);
                     }
@@ -330,11 +330,11 @@ namespace Evmelix.EvmelixSealPrinter.Multilingualism
             // Each child's text becomes one list entry in document order; whitespace nodes are
             // kept here because the DOM reader does not drop them.
             ArrayList list = new ArrayList();
-            XmlNode node2 = node.FirstChild;
-            while(node2 != null)
+            XmlNode entryNode = node.FirstChild;
+            while(entryNode != null)
             {
-                list.Add(node2.InnerText);
-                node2 = node2.NextSibling;
+                list.Add(entryNode.InnerText);
+                entryNode = entryNode.NextSibling;
             }
             ht.Add(new LanguageMappingKey(node.ParentNode.ParentNode.Name, ELanguageMappingType.List, node.Name), list);
         }
