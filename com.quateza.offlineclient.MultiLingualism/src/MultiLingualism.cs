@@ -4,7 +4,6 @@ using System.IO;
 using System.Collections;
 using System.Reflection;
 using Evmelix.EvmelixSealPrinter.Multilingualism;
-using Evrebex.Components.Logging;
 using log4net;
 
 namespace com.quateza.offlineclient.MultiLingualism
@@ -31,10 +30,10 @@ namespace com.quateza.offlineclient.MultiLingualism
         public static void Init()
         {
             FileInfo fileInfo = new FileInfo(Assembly.GetExecutingAssembly().Location);
-            DirectoryInfo psBaseDirInfo = fileInfo.Directory;
+            DirectoryInfo assemblyDirInfo = fileInfo.Directory;
             // Throws if no "LanguageFiles" folder sits beside the executing assembly.
-            DirectoryInfo languageDirInfo = psBaseDirInfo.GetDirectories("LanguageFiles")[0];
-            langSelector = new LanguageSelector(languageDirInfo, (Logger)null);
+            DirectoryInfo languageDirInfo = assemblyDirInfo.GetDirectories("LanguageFiles")[0];
+            langSelector = new LanguageSelector(languageDirInfo, null);
         }
         public static string[] GetAvailableLanguages()
         {
@@ -72,23 +71,23 @@ namespace com.quateza.offlineclient.MultiLingualism
         /// </summary>
         public static string GetString(string formname, string label, params string[] replacements)
         {
-            string tmpLabel = GetString(formname, label);
+            string text = GetString(formname, label);
             // A failed lookup is recognised by comparing against the same fallback text, so a
             // stored text identical to that message would also skip filling.
-            if (tmpLabel == GetErrorString(formname, label))
+            if (text == GetErrorString(formname, label))
             {
-                return tmpLabel;
+                return text;
             }
 
             StringBuilder builder = new StringBuilder();
             // StringSplitOptions.None keeps empty pieces, so k markers always give k+1 pieces,
             // even at the start or end of the text.
-            string[] tmp = tmpLabel.Split(new string[] { REPLACEMENT }, StringSplitOptions.None);
+            string[] pieces = text.Split(new string[] { REPLACEMENT }, StringSplitOptions.None);
 
-            for (int i = 0; i < tmp.Length; i++)
+            for (int i = 0; i < pieces.Length; i++)
             {
-                builder.Append(tmp[i]);
-                if (i != tmp.Length - 1)
+                builder.Append(pieces[i]);
+                if (i != pieces.Length - 1)
                 {
                     if (i < replacements.Length)
                     {
@@ -103,11 +102,11 @@ namespace com.quateza.offlineclient.MultiLingualism
                 }
             }
 
-            if (tmp.Length - 1 < replacements.Length)
+            if (pieces.Length - 1 < replacements.Length)
             {
                 log.Warn("Replacement string array contains too many entries");
             }
-            else if (tmp.Length - 1 > replacements.Length)
+            else if (pieces.Length - 1 > replacements.Length)
             {
                 log.Error("Replacement string array contains not enough entries");
             }
