@@ -12,9 +12,9 @@ namespace Pelleren
         private const int FIELD_SIZE = 8;
         private int m_nBitNum = 0;  // current bit position (0-6)
         private byte[] m_buffer;
-        private int[] S;
+        private int[] m_values;
         private int index;
-        private int bindex;
+        private int bitIndex;
 
         public BitBuffer()
         {
@@ -23,23 +23,19 @@ namespace Pelleren
         // Pack an array of Packets into a string
         public String Pack(Packet[] pkt)
         {
-            m_nBitNum = 0;
             // 2 + 7 bytes a sample, 8 bits each, stored 7 bits a byte, and the byte started last.
             m_buffer = new byte[(2 + 7 * pkt.Length) * 8 / 7 + 2];
             m_nBitNum = 0;
             index = 0;
 
-            string _pack = "";
+            string packed = "";
             byte bb;
 
             // Header is the sample count as two bytes, high byte first; the count is cut to 16
             // bits.
             short len = (short)pkt.Length;
-            byte hi = HIBYTE(len);
-            byte lo = LOBYTE(len);
-
-            AddLetter(hi);
-            AddLetter(lo);
+            AddLetter(HIBYTE(len));
+            AddLetter(LOBYTE(len));
 
             int firsttime = 0;
             bool first = true;
@@ -62,19 +58,17 @@ namespace Pelleren
                 AddLetter(LOBYTE((short)timediff));
             }
 
-            _pack = "";
-
             // Using j <= index also emits the partly filled last byte; each byte gives two
             // letters. For 1 sample, 9 bytes = 72 bits fill 11 buffer bytes, giving 22 letters.
             for (int j = 0; j <= index; j++)
             {
                 bb = m_buffer[j];
-                _pack += (char)('A' + (bb & 15));
+                packed += (char)('A' + (bb & 15));
                 // Second letter comes from bits 4-6.
-                _pack += (char)('A' + ((bb & 0x70) >> 3));
+                packed += (char)('A' + ((bb & 0x70) >> 3));
             }
 
-            return _pack;
+            return packed;
         }
 
         public static byte HIBYTE(short word)
@@ -89,15 +83,15 @@ namespace Pelleren
 
         public void init(int sz)
         {
-            S = new int[sz];
+            m_values = new int[sz];
         }
         public void setVal(int i, int b)
         {
-            S[i] = b;
+            m_values[i] = b;
         }
         public void addVal(int b)
         {
-            S[index++] = b;
+            m_values[index++] = b;
         }
 
         public void resetIndex()
@@ -111,25 +105,25 @@ namespace Pelleren
         /// </summary>
         public int GetNextLetter()
         {
-            int _bb;
-            int _state = 0;
+            int bit;
+            int letter = 0;
 
             for (int i = 0; i < 8; i++)
             {
-                _bb = (S[index] & (1 << bindex)) == 0 ? 0 : 1;
-                bindex++;
+                bit = (m_values[index] & (1 << bitIndex)) == 0 ? 0 : 1;
+                bitIndex++;
 
-                if (bindex == 7)
+                if (bitIndex == 7)
                 {
-                    bindex = 0;
+                    bitIndex = 0;
                     index++;
                 }
 
-                _bb = (0xFF & (_bb << (i)));
-                _state |= _bb;
+                bit = (0xFF & (bit << (i)));
+                letter |= bit;
             }
 
-            return 0xFF & _state;
+            return 0xFF & letter;
         }
 
         private void AddBit(byte bit)
@@ -148,11 +142,10 @@ namespace Pelleren
 
         private void AddLetter(byte c)
         {
-            byte cc = (c);
             for (int i = 0; i < 8; i++)
             {
-                AddBit((byte)(cc & 1));
-                cc >>= 1;
+                AddBit((byte)(c & 1));
+                c >>= 1;
             }
         }
     }
