@@ -11,7 +11,7 @@ namespace PenPDFLib
 	{
 		#region private vars
 		private StoreName m_storeName = StoreName.My;
-		private StoreLocation m_storeLoaction = StoreLocation.CurrentUser;
+		private StoreLocation m_storeLocation = StoreLocation.CurrentUser;
 		#endregion
 
 		#region constructor
@@ -24,17 +24,17 @@ namespace PenPDFLib
 		public X509Certificate2Collection GetCertCollection()
 		{
 			X509Store store = null;
-			X509Certificate2Collection certficates=null;
+			X509Certificate2Collection certificates=null;
 			try
 			{
-				store = new X509Store(m_storeName,m_storeLoaction);
+				store = new X509Store(m_storeName,m_storeLocation);
 				store.Open(OpenFlags.ReadOnly);
-				certficates = store.Certificates;
+				certificates = store.Certificates;
 			}
 			catch(Exception ex)
 			{
 				Trace.WriteLine("GetCertCollection Exception: " + ex.Message);
-				certficates = null;
+				certificates = null;
 			}
 			finally
 			{
@@ -43,7 +43,7 @@ namespace PenPDFLib
 				store.Close();
 			}
 
-			return certficates;
+			return certificates;
 			
 		}
 		private int GetCertificateCount()
@@ -52,7 +52,7 @@ namespace PenPDFLib
 			int nCertCount=0;
 			try
 			{
-				store = new X509Store(m_storeName,m_storeLoaction);
+				store = new X509Store(m_storeName,m_storeLocation);
 				store.Open(OpenFlags.ReadOnly);
 
 				X509Certificate2Collection collection = store.Certificates;
@@ -92,25 +92,23 @@ namespace PenPDFLib
 			store.Open(OpenFlags.ReadOnly);
 
 			X509Certificate2Collection collection = store.Certificates;
-			X509Certificate2 tempCertificate = null;
+			X509Certificate2 certificate = null;
 
-			X509Certificate2Collection collection1 = X509Certificate2UI.SelectFromCollection(collection, "Certificates", "Select one to sign", X509SelectionFlag.SingleSelection);
-			if (collection1.Count > 0)
+			X509Certificate2Collection matches = X509Certificate2UI.SelectFromCollection(collection, "Certificates", "Select one to sign", X509SelectionFlag.SingleSelection);
+			if (matches.Count > 0)
 			{
-				X509Certificate2Enumerator enumerator = collection1.GetEnumerator();
+				X509Certificate2Enumerator enumerator = matches.GetEnumerator();
 				enumerator.MoveNext();
-				tempCertificate = enumerator.Current;
+				certificate = enumerator.Current;
 			}
 
 			store.Close();
-			return tempCertificate;
+			return certificate;
 		}
 
 		private X509Certificate2 GetCertificate()
 		{
-			X509Certificate2 certficate=null;
-
-			return certficate;
+			return null;
 			
 		}
 
@@ -121,32 +119,32 @@ namespace PenPDFLib
 		public X509Certificate2 GetCertificate(string sSignerName,string sIssuerName)
 		{
 			X509Store store = null;
-			X509Certificate2Collection collection,collection1;
-			X509Certificate2 tempCertificate = null;
+			X509Certificate2Collection collection,matches;
+			X509Certificate2 certificate = null;
 
 			try
 			{
-				store = new X509Store(m_storeName,m_storeLoaction);
+				store = new X509Store(m_storeName,m_storeLocation);
 				store.Open(OpenFlags.ReadOnly);
 				collection = store.Certificates;
-				collection1 = collection.Find(X509FindType.FindBySubjectName,sSignerName,true);
-				if(collection1.Count > 1 && !sIssuerName.Equals(string.Empty))
+				matches = collection.Find(X509FindType.FindBySubjectName,sSignerName,true);
+				if(matches.Count > 1 && !sIssuerName.Equals(string.Empty))
 				{
 					// Refining may leave no match, giving null rather than the subject-only first
 					// hit.
-					collection1 = collection1.Find(X509FindType.FindByIssuerName,sIssuerName,true);
+					matches = matches.Find(X509FindType.FindByIssuerName,sIssuerName,true);
 				}
-				if (collection1.Count > 0)
+				if (matches.Count > 0)
 				{
-					X509Certificate2Enumerator enumerator = collection1.GetEnumerator();
+					X509Certificate2Enumerator enumerator = matches.GetEnumerator();
 					enumerator.MoveNext();
-					tempCertificate = enumerator.Current;
+					certificate = enumerator.Current;
 				}
 			}
 			catch(Exception ex)
 			{
 				Trace.WriteLine("GetCertCollection Exception: " + ex.Message);
-				tempCertificate = null;
+				certificate = null;
 			}
 			finally
 			{
@@ -154,7 +152,7 @@ namespace PenPDFLib
 			}
 
 
-			return tempCertificate;
+			return certificate;
 		}
 		#endregion
 
@@ -166,7 +164,7 @@ namespace PenPDFLib
 		}
 		public StoreLocation SetStoreLocation
 		{
-			set{m_storeLoaction = value;}
+			set{m_storeLocation = value;}
 		}
 
 		#endregion

@@ -46,8 +46,7 @@ namespace PenPDFLib
 				FileInfo fi_pdffile = new FileInfo(m_sPDFFile);
 				if(!fi_pdffile.Exists)
 				{
-					Exception exp = new Exception("PDF File Not Exist !!!");
-					throw exp;
+					throw new Exception("PDF File Not Exist !!!");
 				}
 
 				// Everything that needs the reader must run before the finally block closes it.

@@ -75,7 +75,7 @@ namespace PenPDFLib
 				object obj = null;
 				if(ContainsKey(sKey))
 				{
-					obj = (object)m_prop[sKey];
+					obj = m_prop[sKey];
 				}
 				return obj;
 			}

@@ -40,8 +40,7 @@ namespace PenPDFLib
 						("The enumerator is positioned after the last element.");
 				}
 
-				DictionaryEntry entry = new DictionaryEntry(Key,Value);
-				return entry;
+				return new DictionaryEntry(Key,Value);
 			}
 		}
 
