@@ -46,8 +46,8 @@ namespace ConvertPS2PDF
             {
                 // The configured log path must contain a backslash; otherwise LastIndexOf returns
                 // -1 and Substring throws.
-                string strLogFilDir = strLogFilePath.Substring(0, strLogFilePath.LastIndexOf("\\"));
-                if (Directory.Exists(strLogFilDir))
+                string strLogFileDir = strLogFilePath.Substring(0, strLogFilePath.LastIndexOf("\\"));
+                if (Directory.Exists(strLogFileDir))
                 {
                     FileStream TraceFs = new FileStream(strLogFilePath, FileMode.Append);
                     TextWriterTraceListener TextListener = new TextWriterTraceListener(TraceFs);
@@ -89,32 +89,32 @@ namespace ConvertPS2PDF
             curDir = curDir.Replace("ConvertPS2PDF.exe", string.Empty);
             Trace.WriteLine(string.Format("curDir = {0}", curDir));
             
-            string strTargetDirected = string.Empty;
+            string strTargetDirectory = string.Empty;
 
             try
             {
-              strTargetDirected = ConfigurationManager.AppSettings["TargetDirectoryPath"] ?? string.Empty;
+              strTargetDirectory = ConfigurationManager.AppSettings["TargetDirectoryPath"] ?? string.Empty;
             }
             catch (Exception lex)
             {
               Trace.WriteLine("TargetDirectoryPath Exception: " + lex.Message);
-              strTargetDirected = string.Empty;
+              strTargetDirectory = string.Empty;
             }
 
-            if (!strTargetDirected.Equals(string.Empty))
+            if (!strTargetDirectory.Equals(string.Empty))
             {
-              if (Directory.Exists(strTargetDirected))
+              if (Directory.Exists(strTargetDirectory))
               {
-                  sTargetDirPathName = strTargetDirected;
+                  sTargetDirPathName = strTargetDirectory;
               }
               else
               {
-                  Trace.WriteLine(string.Format("TargetDirectoryPath: {0} Not Exist", strTargetDirected));
-                  strTargetDirected = string.Empty;
+                  Trace.WriteLine(string.Format("TargetDirectoryPath: {0} Not Exist", strTargetDirectory));
+                  strTargetDirectory = string.Empty;
               }
             }
 
-            if (strTargetDirected.Equals(string.Empty))
+            if (strTargetDirectory.Equals(string.Empty))
             { 
               sTargetDirPathName = curDir;
             }
@@ -196,26 +196,26 @@ namespace ConvertPS2PDF
                 }
                 stream.Close();
 
-                ps2pdf obj = new ps2pdf();
+                ps2pdf converter = new ps2pdf();
                 string strFileName = string.Empty;
                 string strFileDir = string.Empty;
 
-                FileInfo cmdfi = new FileInfo(DocumentName);
+                FileInfo fileInfo = new FileInfo(DocumentName);
 
                 string randomFileName = string.Empty;
                 
-                if (cmdfi.Exists)
+                if (fileInfo.Exists)
                 {
-                    strFileName = cmdfi.Name;
-                    strFileDir = cmdfi.DirectoryName;
+                    strFileName = fileInfo.Name;
+                    strFileDir = fileInfo.DirectoryName;
                     if (!strFileDir.EndsWith(@"\"))
                         strFileDir += @"\";
 
                     // The job is converted under a random numeric name in 0..999999, and the
                     // resulting PDF is renamed to the title afterwards. The title's .ps file is
                     // removed once copied.
-                    Random rndfile = new Random();
-                    int rnd = rndfile.Next(1000000);
+                    Random random = new Random();
+                    int rnd = random.Next(1000000);
                     randomFileName = Convert.ToString(rnd, CultureInfo.InvariantCulture);
                     
                     DocumentName = strFileDir + randomFileName + ".ps";
@@ -223,10 +223,10 @@ namespace ConvertPS2PDF
                     Trace.WriteLine(string.Format("psFileName={0}", DocumentName));
 
 
-                    cmdfi.CopyTo(DocumentName, true);
+                    fileInfo.CopyTo(DocumentName, true);
                     
-                    cmdfi.Delete();
-                    bool success = obj.LocalConvert(DocumentName);
+                    fileInfo.Delete();
+                    bool success = converter.LocalConvert(DocumentName);
                     
                     if (!success) {
                         throw new Exception("PostScript Convert to PDF failed !!!");
@@ -242,9 +242,9 @@ namespace ConvertPS2PDF
 
                      Trace.WriteLine(DocumentName);
 
-                    cmdfi = new FileInfo(DocumentName);
-                    cmdfi.CopyTo(tempFileName, true);
-                    cmdfi.Delete();
+                    fileInfo = new FileInfo(DocumentName);
+                    fileInfo.CopyTo(tempFileName, true);
+                    fileInfo.Delete();
                     DocumentName = tempFileName;
                     
                 }
@@ -276,7 +276,7 @@ namespace ConvertPS2PDF
                 ProcessStartInfo p = new ProcessStartInfo();
                 p.FileName = "flex-eSign.exe";
                 
-                FileInfo parentfi = new FileInfo(DocumentName);
+                FileInfo viewerFile = new FileInfo(DocumentName);
                 
                 if (curDir.EndsWith(@"\"))
                     curDir =curDir.Remove(curDir.Length-1,1);
@@ -289,14 +289,14 @@ namespace ConvertPS2PDF
                 curDir = curDir.Substring(0, curDir.LastIndexOf(@"\")+1);
                 Trace.WriteLine(string.Format("curDir = {0}", curDir));
 
-                parentfi = new FileInfo(curDir + @"SignificantOfflineClient.exe");
-                if (parentfi.Exists)
+                viewerFile = new FileInfo(curDir + @"SignificantOfflineClient.exe");
+                if (viewerFile.Exists)
                 {
-                    string cmdline = string.Format("\"{0}\" \"{1}\" \"-build\"", parentfi.FullName, DocumentName);
+                    string cmdline = string.Format("\"{0}\" \"{1}\" \"-build\"", viewerFile.FullName, DocumentName);
                     ProcessAsUser.Launch(cmdline);
                 }
                 else
-                    Trace.WriteLine(string.Format("Can't find SignificantOfflineClient.exe - {0}", parentfi.FullName));
+                    Trace.WriteLine(string.Format("Can't find SignificantOfflineClient.exe - {0}", viewerFile.FullName));
 
                 #endregion
             }

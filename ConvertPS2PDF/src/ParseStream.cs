@@ -17,7 +17,7 @@ namespace ConvertPS2PDF
 		/// </summary>
 		string m_Sigdic = "`ord";
 		byte[] bsigdig;
-		ArrayList al;
+		ArrayList glyphNames;
 		
 
 		public ParseStream(string PdfFile)
@@ -47,19 +47,18 @@ namespace ConvertPS2PDF
 				byte[] content;
 				content = reader.GetPageContent(1);
 
-				ASCIIEncoding encode1 = new ASCIIEncoding();
-				bsigdig = encode1.GetBytes(m_Sigdic);
+				ASCIIEncoding ascii = new ASCIIEncoding();
+				bsigdig = ascii.GetBytes(m_Sigdic);
 
 				PDFRemoveSigDic remover1 = new PDFRemoveSigDic(bsigdig);
 				// Returns the blanked bytes from the marker up to the closing backtick, or null
 				// when none are found.
-				byte[] temp1 = remover1.ParseStream(ref content);
-				ASCIIEncoding encode2 = new ASCIIEncoding();
+				byte[] markerBytes = remover1.ParseStream(ref content);
 				try
 				{
-					// A null temp1 makes GetString throw, which leaves ord empty and starts the
+					// A null markerBytes makes GetString throw, which leaves ord empty and starts the
 					// font-encoded path.
-					ord = encode2.GetString(temp1);
+					ord = ascii.GetString(markerBytes);
 				}
 				catch(Exception )
 				{
@@ -69,27 +68,27 @@ namespace ConvertPS2PDF
 				if( ord == "" )
 				{
 					// `ord: not found. 
-					byte[] dig2;
+					byte[] encodedMarker;
 					// Marker bytes here are the glyph codes of grave, o, r and d in the font's
 					// Differences array.
-					dig2 = GetEncodedORD(reader);
+					encodedMarker = GetEncodedORD(reader);
 
-					if( dig2 != null )
+					if( encodedMarker != null )
 					{
-						PDFRemoveSigDic remover2 = new PDFRemoveSigDic(dig2);
-						temp1 = remover2.ParseStream(ref content);
+						PDFRemoveSigDic remover2 = new PDFRemoveSigDic(encodedMarker);
+						markerBytes = remover2.ParseStream(ref content);
 
 						// Decode the numbers based on the it's difference dic
 						int ordNum=0;
-						for( int i=0;i<temp1.Length;++i)
+						for( int i=0;i<markerBytes.Length;++i)
 						{
-							int ch = (int)temp1[i];
+							int ch = markerBytes[i];
 							// 92 is a backslash. The escapes \n (110) and \r (114) stand for codes
 							// 10 and 13.
 							if( ch == 92 )
 							{
 								i++;
-								ch = (int)temp1[i];
+								ch = markerBytes[i];
 								if( ch == 110 )
 								{
 									ordNum = 10;
@@ -108,7 +107,7 @@ namespace ConvertPS2PDF
 							{
 								ordNum = ch;
 							}
-							// The code is used directly as a position in al, the same mapping
+							// The code is used directly as a position in glyphNames, the same mapping
 							// GetEncodedORD used to build the marker.
 							ord += GetORD(ordNum);
 
@@ -140,14 +139,14 @@ namespace ConvertPS2PDF
 
 
 		/// <summary>
-		/// Maps the glyph name at al[Index] to its character. Names not listed are returned as they
-		/// are, so "o" stays "o". al must already be set by GetEncodedORD.
+		/// Maps the glyph name at glyphNames[Index] to its character. Names not listed are returned as they
+		/// are, so "o" stays "o". glyphNames must already be set by GetEncodedORD.
 		/// </summary>
 		private string GetORD( int Index )
 		{
 			string ordNum = string.Empty;
 			string name = string.Empty;
-			PdfName pn = (iTextSharp.text.pdf.PdfName)al[Index];
+			PdfName pn = (iTextSharp.text.pdf.PdfName)glyphNames[Index];
 			byte[] temp = pn.GetBytes();
 			ASCIIEncoding ascii = new ASCIIEncoding();
 			name = ascii.GetString( temp );
@@ -242,22 +241,22 @@ namespace ConvertPS2PDF
 						resources = fonts.GetAsDict(new PdfName(key));
 						dict = resources.GetAsDict(PdfName.Encoding);
 						differences = dict.GetAsArray(PdfName.Differences);
-						// A number in Differences sets the code of the glyph names after it, so al
-						// is filled by code: al[code] holds that code's glyph name.
-						al = new ArrayList(new object[256]);
+						// A number in Differences sets the code of the glyph names after it, so glyphNames
+						// is filled by code: glyphNames[code] holds that code's glyph name.
+						glyphNames = new ArrayList(new object[256]);
 						int code = 0;
 						foreach (PdfObject entry in differences.ArrayList)
 						{
 							if (entry.IsNumber())
 								code = ((PdfNumber)entry).IntValue;
 							else if (code < 256)
-								al[code++] = entry;
+								glyphNames[code++] = entry;
 						}
-						FoundSig = al.Contains(new PdfName("grave"));
-						FoundSig &= al.Contains(new PdfName("o"));
-						FoundSig &= al.Contains(new PdfName("r"));
-						FoundSig &= al.Contains(new PdfName("d"));
-						FoundSig &= al.Contains( new PdfName("colon"));
+						FoundSig = glyphNames.Contains(new PdfName("grave"));
+						FoundSig &= glyphNames.Contains(new PdfName("o"));
+						FoundSig &= glyphNames.Contains(new PdfName("r"));
+						FoundSig &= glyphNames.Contains(new PdfName("d"));
+						FoundSig &= glyphNames.Contains( new PdfName("colon"));
 						if( FoundSig )
 							break;
 					}
@@ -266,36 +265,36 @@ namespace ConvertPS2PDF
 				if (!FoundSig)
 					throw new Exception("ORD does not exist");
 				
-				ArrayList l = new ArrayList();
+				ArrayList markerCodes = new ArrayList();
 
 				
 				foreach (string ord in new string[] { "grave", "o", "r", "d" })
 				{
-					PdfName pm = new PdfName( ord );
-					int index = al.IndexOf( pm );
+					PdfName glyph = new PdfName( ord );
+					int index = glyphNames.IndexOf( glyph );
 					// Codes 10 and 13 are escaped as \n and \r in the content string, so they are
 					// matched as two bytes each.
 					if ( index == 10)
 					{
-                        l.Add(0x5c);
-                        l.Add(0x6e);
+                        markerCodes.Add(0x5c);
+                        markerCodes.Add(0x6e);
 					}
 					else if ( index == 13)
 					{
-                        l.Add(0x5c);
-                        l.Add(0x72);
+                        markerCodes.Add(0x5c);
+                        markerCodes.Add(0x72);
 					}
 					else
 					{
-						l.Add( index );
+						markerCodes.Add( index );
 					}
 				}
-				result = new byte[l.Count];
+				result = new byte[markerCodes.Count];
 
-				for(int i = 0; i < l.Count;i++)
+				for(int i = 0; i < markerCodes.Count;i++)
 				{
                     // Codes run from 0 to 255, so each fits a byte.
-                    result[i] = System.Convert.ToByte(l[i]);
+                    result[i] = System.Convert.ToByte(markerCodes[i]);
 				}
 			}
 			catch(Exception ex)

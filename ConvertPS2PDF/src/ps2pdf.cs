@@ -46,10 +46,9 @@ namespace ConvertPS2PDF
 	    {
             Trace.WriteLine("ps2pdf LocalConvert");
 
-	        string dllFile = psFile;
-	        FileInfo cmdfi = new FileInfo(dllFile);
-	        if (!cmdfi.Exists) {
-                string strMsg = string.Format("Can't find file: {0}", dllFile);
+	        FileInfo fileInfo = new FileInfo(psFile);
+	        if (!fileInfo.Exists) {
+                string strMsg = string.Format("Can't find file: {0}", psFile);
                 Trace.WriteLine(strMsg);
                 return false;
 	        }
@@ -76,8 +75,8 @@ namespace ConvertPS2PDF
             string strValue = registry.GetStringValue(Registry.LocalMachine, subKeyName, "GS_DLL");
 	        
 
-	        cmdfi = new FileInfo(strValue);
-	        if (!cmdfi.Exists) {
+	        fileInfo = new FileInfo(strValue);
+	        if (!fileInfo.Exists) {
                 string strMsg = string.Format("Can't find file: {0}", strValue);
                 Trace.WriteLine(strMsg);
                 return false;
@@ -85,16 +84,16 @@ namespace ConvertPS2PDF
 
             // Loading the DLL by its full registry path first means the later gsdll32.dll imports
             // resolve to this already-loaded module rather than being searched for by name.
-            IntPtr hwndLib = LoadLibrary(strValue);
+            IntPtr hLib = LoadLibrary(strValue);
 
-            if (hwndLib == IntPtr.Zero)
+            if (hLib == IntPtr.Zero)
             {
                 msg = string.Format("LoadLibrary {0} Failed !!!",strValue);
                 Trace.WriteLine(msg);
                 return false;
             }
 
-	        m_pdfFile = m_psFile = Path.GetFullPath(dllFile);
+	        m_pdfFile = m_psFile = Path.GetFullPath(psFile);
             
             // Turns a name ending in "ps" into one ending in "pdf" by dropping the final character
             // and appending "df", e.g. "C:\out\123.ps" becomes "C:\out\123.pdf". This assumes the
@@ -124,9 +123,9 @@ namespace ConvertPS2PDF
 	        }
 
 	        bool success = LocalConvert2PDF();
-            cmdfi = new FileInfo(dllFile);
+            fileInfo = new FileInfo(psFile);
 	        if (success)
-	            cmdfi.Delete();
+	            fileInfo.Delete();
 	        return success;
 	    }
 
@@ -138,17 +137,16 @@ namespace ConvertPS2PDF
             Trace.WriteLine("GhostScript Convert");
 
 	        int exitcode;
-	        IntPtr pPass = IntPtr.Zero;
+	        IntPtr pInstance = IntPtr.Zero;
 
 	        try
 	        {
-	            exitcode = gsapi_new_instance(ref pPass);
+	            exitcode = gsapi_new_instance(ref pInstance);
 	            if (exitcode < 0){
-	                Exception ex = new Exception("gsapi_new_instance");
-	                throw ex;
+	                throw new Exception("gsapi_new_instance");
 	            }
 
-	            exitcode = gsapi_init_with_args(pPass, gsargv.Length, gsargv);
+	            exitcode = gsapi_init_with_args(pInstance, gsargv.Length, gsargv);
 	            // gs_error_Quit (-101) is a job that ends with quit, not an error.
 	            if (exitcode == -101)
 	                exitcode = 0;
@@ -157,8 +155,8 @@ namespace ConvertPS2PDF
 
 	            // gsapi_exit must come before gsapi_delete_instance; both are skipped if creating
 	            // the instance failed.
-	            gsapi_exit(pPass);
-	            gsapi_delete_instance(pPass);
+	            gsapi_exit(pInstance);
+	            gsapi_delete_instance(pInstance);
 	        }
 	        catch (Exception ex)
 	        {
