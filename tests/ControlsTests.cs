@@ -99,7 +99,7 @@ namespace Tests
             Assert.InRange(back.Width, 150 - pixel, 150 + pixel);
 
             SigFieldDetails unplaced = Field("Field  2", "Alice", 0, RectangleF.Empty, false);
-            unplaced.RequierSave = true;
+            unplaced.RequireSave = true;
             control.AddSignatureBox(unplaced, false);
             Assert.Equal(1, unplaced.PageNumber);
             RectTracker tracker = FindTracker(control);
@@ -123,7 +123,7 @@ namespace Tests
 
             // A field that reaches past its page gets a tracker where it is.
             SigFieldDetails wide = Field("Field  3", "Alice", 1, new RectangleF(500, 200, 150, 50), false);
-            wide.RequierSave = true;
+            wide.RequireSave = true;
             control.AddSignatureBox(wide, false);
             Assert.True(control.JumpToField(wide));
             Assert.Same(wide, FindTracker(control).Tag);
@@ -156,7 +156,7 @@ namespace Tests
             SignatureFieldsTreeView tree = new SignatureFieldsTreeView();
             tree.AddSigField(Field("F1", "Alice", 1, new RectangleF(1, 1, 10, 10), true));
             SigFieldDetails aliceOpen = Field("F2", "Alice", 1, new RectangleF(1, 1, 10, 10), false);
-            aliceOpen.RequierSave = true;
+            aliceOpen.RequireSave = true;
             tree.AddSigField(aliceOpen);
             tree.AddSigField(Field("F3", "Bob", 2, new RectangleF(1, 1, 10, 10), true));
             tree.AddSigField(Field("F4", "Carol", 2, new RectangleF(1, 1, 10, 10), false));

@@ -73,28 +73,28 @@ namespace com.quateza.offlineclient.CustomControls
             return retCerts;
         }
 
-        private X509Certificate2 certitifcate;
-        public X509Certificate2 Certitifcate
+        private X509Certificate2 certificate;
+        public X509Certificate2 Certificate
         {
             get
             {
-                return certitifcate;
+                return certificate;
             }
         }
 
-        private EventHandler<DataTypes.EventArgs<X509Certificate2>> u;
+        private EventHandler<DataTypes.EventArgs<X509Certificate2>> certSelected;
         public event EventHandler<DataTypes.EventArgs<X509Certificate2>> OnCertSelected
         {
             // Synchronized makes add and remove lock on this instance.
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                u += value;
+                certSelected += value;
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                u -= value;
+                certSelected -= value;
             }
         }
 
@@ -107,20 +107,20 @@ namespace com.quateza.offlineclient.CustomControls
                 ListViewItem item = selectedItems[0];
                 ListViewItem.ListViewSubItem subitem = item.SubItems[0];
 
-                certitifcate = item.Tag as X509Certificate2;
+                certificate = item.Tag as X509Certificate2;
                 // The handler is copied first so a concurrent unsubscribe cannot null it between
                 // the check and the call.
-                EventHandler<DataTypes.EventArgs<X509Certificate2>> handler = u;
+                EventHandler<DataTypes.EventArgs<X509Certificate2>> handler = certSelected;
                 if (handler != null)
-                    handler(this, new DataTypes.EventArgs<X509Certificate2>(certitifcate));
+                    handler(this, new DataTypes.EventArgs<X509Certificate2>(certificate));
             }
         }
 
         private void ButtonViewCert_Click(object sender, EventArgs e)
         {
             // Stays null until the user selects a row.
-            if(Certitifcate!=null)
-                X509Certificate2UI.DisplayCertificate(Certitifcate);
+            if(Certificate!=null)
+                X509Certificate2UI.DisplayCertificate(Certificate);
         }
 
         private void backgroundLoadCertificate_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -142,7 +142,7 @@ namespace com.quateza.offlineclient.CustomControls
         private ListView listView;
         private ColumnHeader CH_IssueTO;
         private ColumnHeader CH_IssueBY;
-        private ColumnHeader CH_Exipiration;
+        private ColumnHeader CH_Expiration;
         private com.quateza.WinForms.Buttons.ShadedButton btnViewCert;
         private BackgroundWorker backgroundLoadCertificate;
         private Panel panel1;
@@ -165,7 +165,7 @@ namespace com.quateza.offlineclient.CustomControls
             this.listView = new ListView();
             this.CH_IssueTO = new ColumnHeader();
             this.CH_IssueBY = new ColumnHeader();
-            this.CH_Exipiration = new ColumnHeader();
+            this.CH_Expiration = new ColumnHeader();
             this.btnViewCert = new com.quateza.WinForms.Buttons.ShadedButton();
             this.backgroundLoadCertificate = new BackgroundWorker();
             this.tableLayoutPanel1.SuspendLayout();
@@ -215,7 +215,7 @@ namespace com.quateza.offlineclient.CustomControls
             this.listView.Columns.AddRange(new ColumnHeader[] {
             this.CH_IssueTO,
             this.CH_IssueBY,
-            this.CH_Exipiration});
+            this.CH_Expiration});
             this.listView.Dock = DockStyle.Fill;
             this.listView.FullRowSelect = true;
             this.listView.GridLines = true;
@@ -239,10 +239,10 @@ namespace com.quateza.offlineclient.CustomControls
             // 
             this.CH_IssueBY.Text = "Issue By";
             // 
-            // CH_Exipiration
+            // CH_Expiration
             // 
-            this.CH_Exipiration.Text = "Expiration Date";
-            this.CH_Exipiration.Width = 134;
+            this.CH_Expiration.Text = "Expiration Date";
+            this.CH_Expiration.Width = 134;
             // 
             // btnViewCert
             // 

@@ -299,8 +299,7 @@ namespace com.quateza.offlineclient.CustomControls
 		    // Page height is scaled so the page fills the control's width while keeping the page's
 		    // aspect ratio. For example, a 612 x 792 page in a 600 pixel wide client gives 600 *
 		    // 792 / 612 = 776.
-		    int destHeight = (int)(((double) clientWidth*(double) iHeight)/iWidth);
-			return destHeight;
+		    return (int)(((double) clientWidth*(double) iHeight)/iWidth);
 		}
 
 		/// <summary>
@@ -415,7 +414,7 @@ namespace com.quateza.offlineclient.CustomControls
             }
 
             // Only fields that still require saving get a movable tracker.
-            if (e.Value.RequierSave)
+            if (e.Value.RequireSave)
             {
                 StartTracker(e.Value);
             }
@@ -712,9 +711,7 @@ namespace com.quateza.offlineclient.CustomControls
 
             Rectangle screenRect = new Rectangle(pdfPageControlPoint, rt.Size);
 
-            RectangleF rect = page.GetSigBoxPDFRectangle(screenRect);
-
-            return rect;
+            return page.GetSigBoxPDFRectangle(screenRect);
 		}
 
         /// <summary>
@@ -789,13 +786,13 @@ namespace com.quateza.offlineclient.CustomControls
             ResumeLayout();
         }
 
-        public void AddSignatureBox(SigFieldDetails fieldDetais, bool repeated)
+        public void AddSignatureBox(SigFieldDetails fieldDetails, bool repeated)
         {
-            FieldNamesList.Add(fieldDetais.FieldName);
+            FieldNamesList.Add(fieldDetails.FieldName);
 
             // A page number of -1 means the field has no page yet. It is placed at the default box
             // on whichever page is under the top of the current view.
-            if (fieldDetais.PageNumber == -1)
+            if (fieldDetails.PageNumber == -1)
             {
                 // must get page-location from scroll-position
                 Rectangle rect = new Rectangle(67, 34, 140, 85);
@@ -804,11 +801,11 @@ namespace com.quateza.offlineclient.CustomControls
                 if (page != null)
                 {
                     RectangleF r = page.GetSigBoxPDFRectangle(rect);
-                    fieldDetais.Rectangle = r;
-                    fieldDetais.Raw_Property.PAGENUMBER = page.PageNumber + 1;
+                    fieldDetails.Rectangle = r;
+                    fieldDetails.Raw_Property.PAGENUMBER = page.PageNumber + 1;
 
-                    page.AddSignatureBox(fieldDetais);
-                    StartTracker(rect, fieldDetais);
+                    page.AddSignatureBox(fieldDetails);
+                    StartTracker(rect, fieldDetails);
                     // Snapping right away makes the stored PDF rectangle match the tracker
                     // exactly.
                     SnapSignatureBoxToTracker(rectTracker);
@@ -816,10 +813,10 @@ namespace com.quateza.offlineclient.CustomControls
             }
             else
             {
-                PDFPageControl page = GetPageCtrl(fieldDetais.PageNumber - 1);
+                PDFPageControl page = GetPageCtrl(fieldDetails.PageNumber - 1);
                 if (page != null)
                 {
-                    page.AddSignatureBox(fieldDetais);
+                    page.AddSignatureBox(fieldDetails);
                 }
             }
         }
@@ -887,7 +884,7 @@ namespace com.quateza.offlineclient.CustomControls
             ResumeLayout();
 
             // start track field
-            if (fieldDetails.RequierSave)
+            if (fieldDetails.RequireSave)
             {
                 StartTracker(fieldDetails);
             }

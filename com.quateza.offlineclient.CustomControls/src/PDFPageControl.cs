@@ -72,7 +72,7 @@ namespace com.quateza.offlineclient.CustomControls
         /// Identity colour matrix except for the alpha scale, so greyed boxes are drawn at 30%
         /// opacity.
         /// </summary>
-        float[][] ptsArray1 ={ new float[] {1,  0,  0,  0, 0},
+        float[][] nonActiveMatrixValues ={ new float[] {1,  0,  0,  0, 0},
                                new float[] {0,  1,  0,  0, 0},
                                new float[] {0,  0,  1,  0, 0},
                                new float[] {0,  0,  0, 0.3f, 0},
@@ -81,14 +81,14 @@ namespace com.quateza.offlineclient.CustomControls
         /// <summary>
         /// Same matrix with alpha at 0.9, so highlighted boxes are drawn at 90% opacity.
         /// </summary>
-        float[][] ptsArray2 ={ new float[] {1,  0,  0,  0, 0},
+        float[][] highlightMatrixValues ={ new float[] {1,  0,  0,  0, 0},
                                new float[] {0,  1,  0,  0, 0},
                                new float[] {0,  0,  1,  0, 0},
                                new float[] {0,  0,  0, 0.9f, 0},
                                new float[] {0,  0,  0,  0, 1}};
 
-        private ColorMatrix tranparentNonActiveMatrix;
-        private ColorMatrix tranparentHightLightMatrix;
+        private ColorMatrix transparentNonActiveMatrix;
+        private ColorMatrix transparentHighlightMatrix;
 
         public event EventHandler<EventArgs<SigFieldDetails>> OnSelected;
 
@@ -104,8 +104,8 @@ namespace com.quateza.offlineclient.CustomControls
             pdfPageWidth = (int)(FPDFView.FPDF_GetPageWidth(hPDFPage));
             pdfPageHeight = (int)(FPDFView.FPDF_GetPageHeight(hPDFPage));
 
-            tranparentNonActiveMatrix = new ColorMatrix(ptsArray1);
-            tranparentHightLightMatrix = new ColorMatrix(ptsArray2);
+            transparentNonActiveMatrix = new ColorMatrix(nonActiveMatrixValues);
+            transparentHighlightMatrix = new ColorMatrix(highlightMatrixValues);
         }
 
         protected override void OnPaint(PaintEventArgs e)
@@ -128,11 +128,11 @@ namespace com.quateza.offlineclient.CustomControls
 
             // Converts the client size from device pixels to world units, so the rendered size
             // follows any transform set on this Graphics.
-            Point[] arrZoomedpointsFormPixelToPoints = new Point[] { new Point(ZoomedWidth, ZoomedHeight) };
-            graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, arrZoomedpointsFormPixelToPoints);
+            Point[] zoomedSize = new Point[] { new Point(ZoomedWidth, ZoomedHeight) };
+            graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World, zoomedSize);
 
-            ZoomedWidth = arrZoomedpointsFormPixelToPoints[0].X;
-            ZoomedHeight = arrZoomedpointsFormPixelToPoints[0].Y;
+            ZoomedWidth = zoomedSize[0].X;
+            ZoomedHeight = zoomedSize[0].Y;
             // The Graphics must not be drawn on while its HDC is held, so the HDC is released
             // before the boxes are painted over the page.
             IntPtr iHdc = graphics.GetHdc();
@@ -159,35 +159,35 @@ namespace com.quateza.offlineclient.CustomControls
         /// <summary>
         /// Print the control to given print arguments.
         /// </summary>
-        public void PrintPage(PrintPageEventArgs printArgs, bool keepAspektRatio)
+        public void PrintPage(PrintPageEventArgs printArgs, bool keepAspectRatio)
         {
             //Calculate current selected zoom percentage
             int ZoomedWidth = printArgs.PageBounds.Width;
             int ZoomedHeight = printArgs.PageBounds.Height;
 
-            if (keepAspektRatio)
+            if (keepAspectRatio)
             {
                 // Scales by the smaller of the two ratios so the page fits both ways. Example: a
                 // 400x500 control (ratio 0.8) on 850x1100 paper gives 2.125 < 2.2, so the width
                 // stays 850 and the height becomes 850 / 0.8 = 1062.
-                double aspektRatio = ((double)ClientRectangle.Width) / ClientRectangle.Height;
+                double aspectRatio = ((double)ClientRectangle.Width) / ClientRectangle.Height;
                 double xResolution = ZoomedWidth / (double)ClientRectangle.Width;
                 double yResolution = ZoomedHeight / (double)ClientRectangle.Height;
                 // True when the horizontal scale is the smaller one. The other side is then
                 // derived from the aspect ratio.
                 var xResolutionIsBigger = xResolution <= yResolution;
                 ZoomedWidth = xResolutionIsBigger ? ZoomedWidth
-                    : (int)(ZoomedHeight * aspektRatio);
-                ZoomedHeight = xResolutionIsBigger ? (int)(ZoomedWidth / aspektRatio)
+                    : (int)(ZoomedHeight * aspectRatio);
+                ZoomedHeight = xResolutionIsBigger ? (int)(ZoomedWidth / aspectRatio)
                             : ZoomedHeight;
             }
 
-            Point[] arrZoomedpointsFormPixelToPoints = new Point[] { new Point(ZoomedWidth, ZoomedHeight) };
+            Point[] zoomedSize = new Point[] { new Point(ZoomedWidth, ZoomedHeight) };
             printArgs.Graphics.TransformPoints(CoordinateSpace.Device, CoordinateSpace.World,
-                arrZoomedpointsFormPixelToPoints);
+                zoomedSize);
 
-            ZoomedWidth = arrZoomedpointsFormPixelToPoints[0].X;
-            ZoomedHeight = arrZoomedpointsFormPixelToPoints[0].Y;
+            ZoomedWidth = zoomedSize[0].X;
+            ZoomedHeight = zoomedSize[0].Y;
 
             IntPtr iHdc = printArgs.Graphics.GetHdc();
             FPDFView.FPDF_RenderPage(iHdc, this.hPDFPage, 0, 0, ZoomedWidth, ZoomedHeight, 0, (int)PDF_RENDER_FLAGS.FPDF_ANNOT);
@@ -226,7 +226,7 @@ namespace com.quateza.offlineclient.CustomControls
                 if (sf.HighLighted)
                 {
                     imgToDraw = Properties.Resources.Signature_Box;
-                    attributes.SetColorMatrix(tranparentHightLightMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
+                    attributes.SetColorMatrix(transparentHighlightMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
                     g.DrawImage(imgToDraw, sigBoxUiRect, 0, 0, imgToDraw.Width, imgToDraw.Height, GraphicsUnit.Pixel,
                                 attributes);
 
@@ -235,7 +235,7 @@ namespace com.quateza.offlineclient.CustomControls
                 else
                 {
                     imgToDraw = Properties.Resources.Signature_Box_gray;
-                    attributes.SetColorMatrix(tranparentNonActiveMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
+                    attributes.SetColorMatrix(transparentNonActiveMatrix, ColorMatrixFlag.Default, ColorAdjustType.Bitmap);
                     g.DrawImage(imgToDraw, sigBoxUiRect, 0, 0, imgToDraw.Width, imgToDraw.Height, GraphicsUnit.Pixel,
                                 attributes);
 
@@ -290,7 +290,7 @@ namespace com.quateza.offlineclient.CustomControls
         /// Returns the first field, in insertion order, whose box contains the point, so on overlap
         /// the box added earlier wins. Returns null when none does.
         /// </summary>
-        private SigFieldDetails GetClickdField(Point pt)
+        private SigFieldDetails GetClickedField(Point pt)
         {
             double xFactor = XFactor;
             double yFactor = YFactor;
@@ -312,7 +312,7 @@ namespace com.quateza.offlineclient.CustomControls
         private void OnDoubleClick(object sender, MouseEventArgs e)
         {
             if (OnSigFieldClicked == null) return;
-            var field = GetClickdField(e.Location);
+            var field = GetClickedField(e.Location);
             if (field != null)
             {
                 OnSigFieldClicked(this, new EventArgs<SigFieldDetails>(field));
@@ -347,7 +347,7 @@ namespace com.quateza.offlineclient.CustomControls
         private void PDFPageControl_MouseDown(object sender, MouseEventArgs e)
         {
             if (OnSelected == null) return;
-            var field = GetClickdField(e.Location);
+            var field = GetClickedField(e.Location);
             if (field != null)
             {
 

@@ -106,12 +106,12 @@ namespace com.quateza.offlineclient.CustomControls
         {
             base.OnPaint(e);
 
-            Pen ptrn = new Pen(Color.Black, 2f);
-            ptrn.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
+            Pen dottedPen = new Pen(Color.Black, 2f);
+            dottedPen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
             // Border and handles are laid out from the whole control, also when only a part of it
             // is repainted.
-            e.Graphics.DrawRectangle(ptrn, ClientRectangle);
-            ptrn.Dispose();
+            e.Graphics.DrawRectangle(dottedPen, ClientRectangle);
+            dottedPen.Dispose();
 
             SetRectangles(ClientRectangle);
             e.Graphics.FillRectangles(Brushes.Black, smallRect);
@@ -121,7 +121,7 @@ namespace com.quateza.offlineclient.CustomControls
         private RESIZE_BORDER CurrBorder;
         public event EventHandler TrackerDoubleClick;
 
-        private void RectTract_DoubleClick(object sender, EventArgs e)
+        private void RectTracker_DoubleClick(object sender, EventArgs e)
         {
 
             log.Debug("Tracker doubleclick");
@@ -276,7 +276,7 @@ namespace com.quateza.offlineclient.CustomControls
             MouseMove += new MouseEventHandler(RectTracker_MouseMove);
             MouseUp += new MouseEventHandler(RectTracker_MouseUp);
             MouseDown += new MouseEventHandler(RectTracker_MouseDown);
-            MouseDoubleClick += new MouseEventHandler(this.RectTract_DoubleClick);
+            MouseDoubleClick += new MouseEventHandler(this.RectTracker_DoubleClick);
             bTracking = false;
             bResizing = false;
         }

@@ -43,7 +43,7 @@ namespace com.quateza.offlineclient.DataTypes
         public bool HighLighted { get; set; }
 
         /// <summary>The field is not yet in the file and is written by the next save.</summary>
-        public bool RequierSave { get; set; }
+        public bool RequireSave { get; set; }
 
         /// <summary>1-based page of the field; -1 when it is not placed yet.</summary>
         public int PageNumber

@@ -563,7 +563,7 @@ namespace com.quateza.offlineclient.CustomControls
                 foreach (TreeNode node in root.Nodes)
                 {
                     var fieldDetails = node.Tag as SigFieldDetails;
-                    if (fieldDetails != null && fieldDetails.RequierSave)
+                    if (fieldDetails != null && fieldDetails.RequireSave)
                     {
                         unSaved.Add(fieldDetails);
                     }

@@ -428,7 +428,7 @@ namespace com.quateza.offlineclient
             // it.
             SigFieldDetails sf = new SigFieldDetails(fieldName, sigProperties);
             sf.Signed = false;
-            sf.RequierSave = true;
+            sf.RequireSave = true;
 
             pdfControl.StartTracker(sf);
         }
@@ -603,7 +603,7 @@ namespace com.quateza.offlineclient
             sigProperties.FD = Description;
 
             SigFieldDetails sf = new SigFieldDetails(fieldName, sigProperties);
-            sf.RequierSave = true;
+            sf.RequireSave = true;
             sf.Signed = false;
             sf.HighLighted = true;
             this.signatureTreeView.AddNewDesignSignatureField(selectedNode, sf);
@@ -947,12 +947,12 @@ namespace com.quateza.offlineclient
 
                 // A field not yet written to the file is signed from its raw properties. A field
                 // already in the file is signed by its name.
-                if (fd.RequierSave == true)
+                if (fd.RequireSave == true)
                     sigok = signer.sign(fd.Raw_Property);
                 else
                     sigok = signer.sign(fd.FieldName);
 
-                sbstatus.Append("[FieldDetailRequireSave: " + fd.RequierSave + "]");
+                sbstatus.Append("[FieldDetailRequireSave: " + fd.RequireSave + "]");
 
                 if (sigok == false)
                 {
@@ -1006,7 +1006,7 @@ namespace com.quateza.offlineclient
             if (arg != null)
             {
                 // The field is now in the file, so it no longer needs saving.
-                arg.fd.RequierSave = false;
+                arg.fd.RequireSave = false;
                 arg.fd.HighLighted = true;
                 this.pdfControl.JumpToField(arg.fd);
             }
@@ -1017,7 +1017,7 @@ namespace com.quateza.offlineclient
         }
 
         /// <summary>
-        /// Only fields marked RequierSave are written, all in one AddSigField call. The snapshot is
+        /// Only fields marked RequireSave are written, all in one AddSigField call. The snapshot is
         /// cleared afterwards because those fields are now in the file, and keeping them would add
         /// them to the tree twice.
         /// </summary>
@@ -1032,7 +1032,7 @@ namespace com.quateza.offlineclient
                 foreach (TreeNode childNode in parentNode.Nodes)
                 {
                     SigFieldDetails field = childNode.Tag as SigFieldDetails;
-                    if (field != null && field.RequierSave == true)
+                    if (field != null && field.RequireSave == true)
                     {
                         addSigList.Add(field.Raw_Property);
                     }
@@ -1160,7 +1160,7 @@ namespace com.quateza.offlineclient
                                 // An unsaved field exists only in the tree, so removing its node
                                 // is enough. A saved field is removed from the file. Signed fields
                                 // are kept in both cases.
-                                if (fieldDetails.RequierSave)
+                                if (fieldDetails.RequireSave)
                                 {
                                     node.Nodes.Remove(n);
                                 }

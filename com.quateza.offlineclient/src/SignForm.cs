@@ -214,7 +214,7 @@ namespace com.quateza.offlineclient {
 			// Read again here so SignMethod and Certificate match what is on screen when OK is
 			// pressed.
 			signMethod = ((ComboBoxNameMapping)comboBoxMethod.SelectedItem).SignMethod;
-			certificate = certificateBrowser.Certitifcate;
+			certificate = certificateBrowser.Certificate;
 			if (textBoxSigner.Text != "")
 			{
 				fieldDetails.UID = textBoxSigner.Text;

@@ -1,4 +1,3 @@
-#pragma warning restore
 namespace com.quateza.offlineclient.CustomControls
 {
     partial class PDFPageControl
@@ -66,4 +65,3 @@ namespace com.quateza.offlineclient.CustomControls
         #endregion
     }
 }
-#pragma warning restore
