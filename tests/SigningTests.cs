@@ -192,7 +192,7 @@ namespace Tests
             {
                 using (new ClientHarness.Answerer(f =>
                 {
-                    ClientHarness.Find<CheckBox>(f, "checkBoxAuthenitcate").Checked = true;
+                    ClientHarness.Find<CheckBox>(f, "checkBoxAuthenticate").Checked = true;
                     ClientHarness.Find<TextBox>(f, "textBoxSigner").Text = results.Count == 0 ? "Alice" : "Bob";
                     ClientHarness.DrawSignature(f);
                     results.Add(ClientHarness.Find<Label>(f, "labelPellerenMessage").Text + " | OK " + ClientHarness.Button(f, "OK").Enabled);

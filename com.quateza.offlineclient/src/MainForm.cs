@@ -39,7 +39,7 @@ namespace com.quateza.offlineclient
         private bool m_designEnabled;
         private bool m_designSaveCopyAs;
         private Pelleren.Signature objSignature = null;
-        private EventArgs<SigFieldDetails> runtTimeEventArgument;
+        private EventArgs<SigFieldDetails> runTimeEventArgument;
         public Pelleren.Signature Signature { get { return this.objSignature; } set { this.objSignature = value; } }
         /// <summary>
         /// These are fields placed but not yet written to the file. ClosePDF refills the list from
@@ -247,8 +247,7 @@ namespace com.quateza.offlineclient
                 // Signing runs on backgroundSignPDF. backgroundSignPDF_RunWorkerCompleted reopens
                 // the file and shows the field.
                 this.ClosePDF();
-                SignArgs arg;
-                arg = new SignArgs();
+                SignArgs arg = new SignArgs();
                 arg.pdfFile = FileName;
                 arg.fd = frm.FieldDetails;
                 arg.signature = frm.Signature;
@@ -266,8 +265,7 @@ namespace com.quateza.offlineclient
 
             foreach (SigFieldDetails sf in SigFieldList)
             {
-                SignerProperty sp;
-                sp = new SignerProperty();
+                SignerProperty sp = new SignerProperty();
                 // Every field starts with tablet signing as its sign method.
                 sp.SignMethod = SIGN_METHOD.PROMPT_TABLET;
                 sf.signerProperties(sp);
@@ -378,13 +376,13 @@ namespace com.quateza.offlineclient
                 PenPDFLib.SigProperty sp = (PenPDFLib.SigProperty)sigProperties[i];
                 // Unboxing to float throws InvalidCastException unless the parser stored these
                 // values as float.
-                float x1 = (float)sp["LLX"];
-                float y1 = (float)(float)sp["LLY"];
+                float llx = (float)sp["LLX"];
+                float lly = (float)sp["LLY"];
                 // Each parsed position becomes a field 100 wide and 60 high, named by its index.
                 // For example, LLX 50 and LLY 200 give URX 150 and URY 260, named "Field 0".
                 sp.Add("NAME", "Field " + i);
-                sp.Add("URX", x1 + 100);
-                sp.Add("URY", y1 + 60);
+                sp.Add("URX", llx + 100);
+                sp.Add("URY", lly + 60);
             }
             PenPDFLib.PDFEditor editor = new PenPDFLib.PDFEditor(this.FileName);
             editor.AddSigField(sigProperties);
@@ -398,7 +396,7 @@ namespace com.quateza.offlineclient
 
         private void PellerenToolDescriptionPanel_CellPaint(object sender, TableLayoutCellPaintEventArgs e)
         {
-            Pen drawPen = new Pen(Color.FromArgb(157, 148, 180));
+            Pen drawPen = new Pen(com.quateza.WinForms.Colors.ColorFactory.Get(com.quateza.WinForms.Colors.QuatezaColors.Blue));
             if (e.Column == 0 && e.Row == 0)
             {
                 e.Graphics.DrawLine(drawPen, e.CellBounds.Left, e.CellBounds.Top, e.CellBounds.Right, e.CellBounds.Top); //top
@@ -435,8 +433,8 @@ namespace com.quateza.offlineclient
 
         public EventArgs<SigFieldDetails> RuntTimeEventArgument
         {
-            get { return this.runtTimeEventArgument; }
-            set { this.runtTimeEventArgument = value; }
+            get { return this.runTimeEventArgument; }
+            set { this.runTimeEventArgument = value; }
         }
 
         private void pdfControl_OnRunTimeSignatureSign(object sender, EventArgs<SigFieldDetails> e)
@@ -459,7 +457,7 @@ namespace com.quateza.offlineclient
         /// </summary>
         private void SignRuntimeField()
         {
-            EventArgs<SigFieldDetails> sigFd = this.runtTimeEventArgument;
+            EventArgs<SigFieldDetails> sigFd = this.runTimeEventArgument;
             ClosePDF();
             PenPDFLib.PDFSigner signer = new PenPDFLib.PDFSigner(this.FileName);
             signer.EncryptedSig = this.Signature.SignatureString;
@@ -556,7 +554,7 @@ namespace com.quateza.offlineclient
         private void btnAddSignature_Click(object sender, System.EventArgs e)
         {
             AddNewSignatureFieldForm frm = new AddNewSignatureFieldForm();
-            frm.AddNew += new EventHandler(AddNewSignaturForm_AddNew);
+            frm.AddNew += new EventHandler(AddNewSignatureForm_AddNew);
             NodesCollection nodes = this.signatureTreeView.SelectedNodes;
             if (nodes == null) return;
             if (nodes.Count == 0) return;
@@ -581,7 +579,7 @@ namespace com.quateza.offlineclient
             this.signatureTreeView.Sort();
         }
 
-        private void AddNewSignaturForm_AddNew(object sender, EventArgs e)
+        private void AddNewSignatureForm_AddNew(object sender, EventArgs e)
         {
             AddNewSignatureFieldForm frm = sender as AddNewSignatureFieldForm;
             AddSigner(frm.Signer, frm.Description);
@@ -621,7 +619,7 @@ namespace com.quateza.offlineclient
                 RectangleF rect = new RectangleF();
                 int pagenum = 0;
                 // The tree is updated only when the tracker lies on a page.
-                if (pdfControl.GetRectTrackerPDFLocation((RectTracker)sender, ref rect, ref pagenum) == true)
+                if (pdfControl.GetRectTrackerPDFLocation(tr, ref rect, ref pagenum) == true)
                 {
                     this.signatureTreeView.UpdateDesignerNode(sf);
                     this.signatureTreeView.UpdateTree();
@@ -1283,7 +1281,7 @@ namespace com.quateza.offlineclient
             if (Program.CONFIG.configValues.UserInterface.customButton.command == null)
                 return;
 
-            string c = "NULL";
+            string command = "NULL";
             try
             {
                 string file = FileName;
@@ -1295,23 +1293,23 @@ namespace com.quateza.offlineclient
                     file = "\"" + file + "\"";
                 }
 
-                c = Program.CONFIG.configValues.UserInterface.customButton.command.Trim();
+                command = Program.CONFIG.configValues.UserInterface.customButton.command.Trim();
 
                 string fileName = "";
                 string arguments = "";
 
-                if (c.StartsWith("\""))
+                if (command.StartsWith("\""))
                 {
                     // A quoted command runs the text between its first two quotes, and anything
                     // after the closing quote is dropped. For example, "C:\Tools\x.exe" -v runs
                     // C:\Tools\x.exe. Without a closing quote, IndexOf returns -1 and Substring
                     // throws, which the catch below reports. An unquoted command is used whole as
                     // the file name.
-                    fileName = c.Substring(1, c.IndexOf("\"", 1) - 1);
+                    fileName = command.Substring(1, command.IndexOf("\"", 1) - 1);
                 }
                 else
                 {
-                    fileName = c;
+                    fileName = command;
                 }
 
                 if (Program.CONFIG.configValues.UserInterface.customButton.arguments != null && Program.CONFIG.configValues.UserInterface.customButton.arguments != string.Empty)
@@ -1336,16 +1334,15 @@ namespace com.quateza.offlineclient
 
                 if (Program.CONFIG.configValues.UserInterface.customButton.closeOnFinish == 1)
                 {
-                    Process proc = Process.GetCurrentProcess();
                     // Kill ends the process at once, so OnClosing never runs and unsaved fields
                     // are lost without the usual prompt.
-                    proc.Kill();
+                    Process.GetCurrentProcess().Kill();
                 }
 
             }
             catch (Exception exOuter)
             {
-                log.Error("Exception occured while performing custom commmand (" + c + ")", exOuter);
+                log.Error("Exception occured while performing custom commmand (" + command + ")", exOuter);
                 MessageBox.Show(this, MultiLingualism.MultiLingualism.GetString(this.GetType(), "ERROR_customCommand"), "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
@@ -1414,7 +1411,7 @@ namespace com.quateza.offlineclient
                             else
                                 signerName = frm.SignerName;
                             if (SignField(signerName, frm.Signature, frm.Certificate, frm.SigningLocation, frm.SigningReason, fieldDetails, signer))
-                                unSaveSigCollection.Remove((SigFieldDetails)selectedNode.Tag);
+                                unSaveSigCollection.Remove(fieldDetails);
                         }
                     }
                 }

@@ -31,7 +31,7 @@ namespace com.quateza.offlineclient
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SignForm));
 			this.controlsPanel = new System.Windows.Forms.Panel();
 			this.sigCertPanel = new com.quateza.WinForms.Panels.TitledPanel();
-			this.checkBoxAuthenitcate = new System.Windows.Forms.CheckBox();
+			this.checkBoxAuthenticate = new System.Windows.Forms.CheckBox();
 			this.sigControlParentPanel = new System.Windows.Forms.Panel();
 			this.certificateBrowser = new com.quateza.offlineclient.CustomControls.CertificateBrowser();
 			this.axSigCtrl = new AxSIGCTRLLib.AxSigctrl();
@@ -81,7 +81,7 @@ namespace com.quateza.offlineclient
 			// 
 			this.sigCertPanel.BackColor = System.Drawing.Color.White;
 			this.sigCertPanel.CaptionText = "";
-			this.sigCertPanel.Controls.Add(this.checkBoxAuthenitcate);
+			this.sigCertPanel.Controls.Add(this.checkBoxAuthenticate);
 			this.sigCertPanel.Controls.Add(this.sigControlParentPanel);
 			this.sigCertPanel.Controls.Add(this.btnSign);
 			this.sigCertPanel.Location = new System.Drawing.Point(11, 134);
@@ -89,17 +89,17 @@ namespace com.quateza.offlineclient
 			this.sigCertPanel.Size = new System.Drawing.Size(390, 240);
 			this.sigCertPanel.TabIndex = 21;
 			// 
-			// checkBoxAuthenitcate
+			// checkBoxAuthenticate
 			// 
-			this.checkBoxAuthenitcate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
-			this.checkBoxAuthenitcate.AutoSize = true;
-			this.checkBoxAuthenitcate.Enabled = false;
-			this.checkBoxAuthenitcate.Location = new System.Drawing.Point(8, 218);
-			this.checkBoxAuthenitcate.Name = "checkBoxAuthenitcate";
-			this.checkBoxAuthenitcate.Size = new System.Drawing.Size(86, 17);
-			this.checkBoxAuthenitcate.TabIndex = 5;
-			this.checkBoxAuthenitcate.Text = "Authenticate";
-			this.checkBoxAuthenitcate.UseVisualStyleBackColor = true;
+			this.checkBoxAuthenticate.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+			this.checkBoxAuthenticate.AutoSize = true;
+			this.checkBoxAuthenticate.Enabled = false;
+			this.checkBoxAuthenticate.Location = new System.Drawing.Point(8, 218);
+			this.checkBoxAuthenticate.Name = "checkBoxAuthenticate";
+			this.checkBoxAuthenticate.Size = new System.Drawing.Size(86, 17);
+			this.checkBoxAuthenticate.TabIndex = 5;
+			this.checkBoxAuthenticate.Text = "Authenticate";
+			this.checkBoxAuthenticate.UseVisualStyleBackColor = true;
 			// 
 			// sigControlParentPanel
 			// 
@@ -332,7 +332,7 @@ namespace com.quateza.offlineclient
 		private com.quateza.WinForms.Buttons.ShadedButton btnSign;
 		private CustomControls.CertificateBrowser certificateBrowser;
 		private System.Windows.Forms.PictureBox pictureBoxPellerenResult;
-		private System.Windows.Forms.CheckBox checkBoxAuthenitcate;
+		private System.Windows.Forms.CheckBox checkBoxAuthenticate;
 		private System.Windows.Forms.Panel panelValidationResult;
 		private System.Windows.Forms.Label labelPellerenMessage;
 		private System.Windows.Forms.TextBox textBoxLocation;

@@ -129,12 +129,12 @@ namespace com.quateza.offlineclient {
 			// The field's own "SM" entry is used unless the field has no UID and the configured
 			// default is set and is not "Ask".
 			object objMethod = fieldDetails.Raw_Property["SM"];
-			checkBoxAuthenitcate.Enabled = false;
+			checkBoxAuthenticate.Enabled = false;
 			//if not digisigned try and use the users current preference
 			if (fieldDetails.UID == "")
 			{
 
-				checkBoxAuthenitcate.Enabled = true;
+				checkBoxAuthenticate.Enabled = true;
 				if (Program.CONFIG.configValues.defaultSigningMethod != null && !Program.CONFIG.configValues.defaultSigningMethod.Equals(string.Empty) && !Program.CONFIG.configValues.defaultSigningMethod.Equals("Ask"))
 				{
 					objMethod = Program.CONFIG.configValues.defaultSigningMethod;
@@ -164,7 +164,7 @@ namespace com.quateza.offlineclient {
 				// and locked; otherwise biometric is preselected and the user may change it.
 				if (Program.CONFIG.configValues.defaultSigningMethod != null && !Program.CONFIG.configValues.defaultSigningMethod.Equals(string.Empty) && !Program.CONFIG.configValues.defaultSigningMethod.Equals("Ask"))
 				{
-					ComboBoxNameMapping.SetComboBoxSelection(comboBoxMethod, DataTypes.SignMethod.GetSignMethod((object)Program.CONFIG.configValues.defaultSigningMethod));
+					ComboBoxNameMapping.SetComboBoxSelection(comboBoxMethod, DataTypes.SignMethod.GetSignMethod(Program.CONFIG.configValues.defaultSigningMethod));
 					comboBoxMethod.Enabled = false;
 				}
 				else
@@ -182,11 +182,11 @@ namespace com.quateza.offlineclient {
 			SignerProperty signerProperty = fieldDetails.signerProperties();
 			if (signerProperty.Authenticate)
 			{
-				checkBoxAuthenitcate.Checked = true;
+				checkBoxAuthenticate.Checked = true;
 			}
 			else
 			{
-				checkBoxAuthenitcate.Checked = false;
+				checkBoxAuthenticate.Checked = false;
 			}
 			
 		}
@@ -240,14 +240,14 @@ namespace com.quateza.offlineclient {
 					axSigCtrl.Visible = true;
 					btnSign.Enabled = true;
 					btnSign.Visible = true;
-					checkBoxAuthenitcate.Visible = true;
+					checkBoxAuthenticate.Visible = true;
 					break;
 				case SIGN_METHOD.DIGISIGN:
 					axSigCtrl.Visible = false;
 					certificateBrowser.Visible = true;
 					btnSign.Enabled = false;
 					btnSign.Visible = false;
-					checkBoxAuthenitcate.Visible = false;
+					checkBoxAuthenticate.Visible = false;
 					break;
 				default:
 					log.Error("unknown signMethod: " + signMethod);
@@ -275,7 +275,7 @@ namespace com.quateza.offlineclient {
 				pictureBoxPellerenResult.Image = Resources.Cancel;
 				
 				//perform the authentication
-				if (checkBoxAuthenitcate.Checked)
+				if (checkBoxAuthenticate.Checked)
 				{
 					log.Debug("Start try authenticate the signature");
 					validationok = false;
