@@ -625,9 +625,9 @@ namespace com.quateza.offlineclient.CustomControls
             GetRectTrackerPDFLocation(rt, ref rect, ref pageNumber);
 
             SigFieldDetails sigfield = rt.Tag as SigFieldDetails;
-            PDFPageControl pdfControl = GetPageControl(pageNumber - 1);
+            PDFPageControl targetPage = GetPageControl(pageNumber - 1);
 
-            if (pdfControl != null && RectWithinPage(pdfControl, rect))
+            if (targetPage != null && RectWithinPage(targetPage, rect))
             {
                 // old page, if the field was on one
                 PDFPageControl oldPage = GetPageControl(sigfield);
