@@ -214,8 +214,7 @@ namespace ConvertPS2PDF
 
 				if (!retVal)
 				{
-					Exception ex = new Exception("DuplicateTokenEx Failed");
-					throw ex;
+					throw new Exception("DuplicateTokenEx Failed");
 				}
 
 				STARTUPINFO si = new STARTUPINFO();
@@ -244,8 +243,7 @@ namespace ConvertPS2PDF
 					int Error = Marshal.GetLastWin32Error();
 					CloseHandle(hUserTokenDup);
 
-					Exception ex = new Exception("CreateProcessAsUser Failed");
-					throw ex;
+					throw new Exception("CreateProcessAsUser Failed");
 				}
 
 				CloseHandle(pi.hProcess);
@@ -271,11 +269,9 @@ namespace ConvertPS2PDF
 			String CommandLine = "http://www.google.com";
 
 			
-			PROCESS_INFORMATION pi;
-			pi = new PROCESS_INFORMATION();
-			STARTUPINFO ai;
-			ai = new STARTUPINFO();
-			ai.cb = Marshal.SizeOf(ai);
+			PROCESS_INFORMATION pi = new PROCESS_INFORMATION();
+			STARTUPINFO si = new STARTUPINFO();
+			si.cb = Marshal.SizeOf(si);
 			// Null attributes: default security for the process and its thread.
 			IntPtr ptrProcessAttributes  = new IntPtr(0);
 			IntPtr ptrThreadAttributes = new IntPtr(0);
@@ -283,7 +279,7 @@ namespace ConvertPS2PDF
 			const int NORMAL_PRIORITY_CLASS = 0x00000020;
 
 			CreateProcess(Command,CommandLine,ptrProcessAttributes,ptrThreadAttributes,false,
-									NORMAL_PRIORITY_CLASS, IntPtr.Zero,null,ref ai,out pi); 
+									NORMAL_PRIORITY_CLASS, IntPtr.Zero,null,ref si,out pi); 
 			CloseHandle(pi.hProcess);
 			CloseHandle(pi.hThread);
 
