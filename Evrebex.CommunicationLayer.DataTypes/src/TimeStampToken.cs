@@ -46,12 +46,11 @@ namespace Evrebex.CommunicationLayer.DataTypes {
 			XmlElement rootElem = xmlDoc.CreateElement(SERIALIZATION_ROOTNAME);
 			rootElem.SetAttribute(VERSION_ATTR_NAME, System.Reflection.Assembly.GetAssembly(this.GetType()).GetName().Version.ToString());
 
-			XmlElement tempElement;
-			tempElement= xmlDoc.CreateElement("IdSignedData");
+			XmlElement idSignedData= xmlDoc.CreateElement("IdSignedData");
 			// The content type is always written, even when it is 0, and is read back with
 			// int.Parse, so non-numeric text throws a FormatException.
-			tempElement.InnerText=this.contentType.ToString();
-			rootElem.AppendChild(tempElement);
+			idSignedData.InnerText=this.contentType.ToString();
+			rootElem.AppendChild(idSignedData);
 	
 			
 			if(this.essCertID!=null){
@@ -61,11 +60,11 @@ namespace Evrebex.CommunicationLayer.DataTypes {
 			}
 			
 			if(this.TstInfo!=null){
-				XmlElement encryptedContents=xmlDoc.CreateElement("TSTInfo");
+				XmlElement tstInfoElem=xmlDoc.CreateElement("TSTInfo");
 				// Copying only the inner XML leaves the element named TSTInfo, which is the name
 				// the reader matches on.
-				encryptedContents.InnerXml=this.TstInfo.SerializeToXml().InnerXml;
-				rootElem.AppendChild(encryptedContents);
+				tstInfoElem.InnerXml=this.TstInfo.SerializeToXml().InnerXml;
+				rootElem.AppendChild(tstInfoElem);
 			}
 
 			if(this.SignedTSTInfo!=null) {
