@@ -44,8 +44,7 @@ namespace ConvertPS2PDF
 			{
 				reader = new iTextSharp.text.pdf.PdfReader(m_PdfFile);
 
-				byte[] content;
-				content = reader.GetPageContent(1);
+				byte[] content = reader.GetPageContent(1);
 
 				ASCIIEncoding ascii = new ASCIIEncoding();
 				bsigdig = ascii.GetBytes(m_Sigdic);
